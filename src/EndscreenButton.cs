@@ -1,0 +1,84 @@
+using UnityEngine;
+
+public partial class EndscreenButton : MonoBehaviour 
+{
+	/// <summary>
+	/// Base scale; Activate enlarges to 1.2x of it and DeActivate restores it.
+	/// </summary>
+	public Vector3 origScale;
+	MenuContent menuContent;
+	public string message;
+	public Object messageParams;
+	public GameObject messageTarget;
+	public ChangeText changeText;
+	CopyTextFromParent[] childTextsArr;
+	
+	bool fadeIn;
+	int count;
+	int COUNT_TO = 30;
+	public bool locked;
+	ScaleTween st;
+
+	public AudioClip mouseOverSound;
+	public AudioClip mouseClick;
+	
+
+	bool mouseOver;
+	
+	void Update () 
+	{
+		if(fadeIn)
+		{
+			FadeInExec();
+		}
+	}
+	
+	void OnMouseUp()
+	{
+		if((bool)mouseClick)
+		{
+			audio.PlayOneShot(mouseClick);
+		}
+	}
+
+	void OnMouseOver()
+	{
+		// Runs once per hover; OnMouseExit clears the flag.
+		if(mouseOver) return;
+		
+		Debug.Log("OnMouseOver= " + name);
+		GameHandler.instance.elf.ActivateButton(this);
+		if(mouseOverSound != null && !audio.isPlaying && !mouseOver)
+		{
+			audio.clip = mouseOverSound;
+			audio.Play();
+		}
+		mouseOver = true;
+	}
+	
+	void OnMouseExit()
+	{
+		mouseOver = false;
+	}
+	
+	public void Activate()
+	{
+		// Without a ScaleTween both highlight calls do nothing.
+		if(st == null) return;
+		transform.localScale = origScale * 1.2f;
+		// A running tween is not restarted; only the scale is set.
+		if(st.complete)
+		{
+			st.startScale = origScale;
+			st.targetScale = transform.localScale;
+			st.StartTween();
+		}
+	}
+	
+	public void DeActivate()
+	{
+		if(st == null) return;
+		st.StopTween();
+		transform.localScale = origScale;
+	}
+}

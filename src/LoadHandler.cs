@@ -1,0 +1,54 @@
+using UnityEngine;
+using System.Collections;
+using System;
+
+public class LoadHandler : MonoBehaviour 
+{
+	public static LoadHandler instance;
+	public int levelToLoad = 1;
+	
+	public bool introLoadedFromExtras;
+
+	public int[] loadScreenArray = new int[] { 1, 2, 3, 4, 5, 6, 7 };
+	
+	public int loadScreenArrayPos;
+	
+	// Use this for initialization
+	void Start () 
+	{
+		// Survives scene loads, so the shuffle and loadScreenArrayPos carry over between visits to
+		// the loader scene.
+		GameObject.DontDestroyOnLoad(this.gameObject);
+		instance = this;
+		
+		// Each value is drawn from a copy and removed, so the result holds every original value
+		// exactly once.
+		System.Collections.ArrayList l = new System.Collections.ArrayList(this.loadScreenArray);
+		
+		int i;
+		for (i = 0; i < this.loadScreenArray.Length; i++) 
+		{
+			int j = UnityEngine.Random.RandomRange(0, l.Count - 1);
+			this.loadScreenArray[i] = (int)l[j];
+			l.RemoveAt(j);
+		}
+		
+	}
+	
+	public static void LoadMenu()
+	{
+		// Build index 1 is the menu scene.
+		Application.LoadLevel(1);
+	}
+	
+	public static void GotoLoadScreen()
+	{
+		Application.LoadLevel("loader");
+	}
+	
+	public void LoadLevel()
+	{
+		Application.LoadLevel(this.levelToLoad);
+	}
+	
+}

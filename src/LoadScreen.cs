@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members, so it adds no behaviour beyond MonoBehaviour.
+/// </summary>
+public class LoadScreen : MonoBehaviour
+{
+}

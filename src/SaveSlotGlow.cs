@@ -1,0 +1,64 @@
+using UnityEngine;
+
+/// <summary>
+/// Selectable slot icon; its first child glow stays on while the slot is active.
+/// </summary>
+public class SaveSlotGlow : MonoBehaviour {
+
+	GameObject glow;
+	public bool isActive = false;
+	public Profiles profiles;
+	
+	void Start () {
+		glow = transform.GetChild(0).gameObject;
+		glow.active = false;
+	}
+	public AudioClip mouseOver;
+	public AudioClip mouseClick;
+	bool mo;
+	void OnMouseOver() {
+		if (!mo) {
+			audio.PlayOneShot(mouseOver);
+		} 
+		mo = true;
+		// Hover glow shows only when the screen is open and unlocked.
+		if (isActive == false && profiles.isLocked == false && profiles.isShowing == true) {
+			glow.active = true;
+		}
+		
+	}
+	void OnMouseExit() {
+		mo = false;
+		if (isActive == false)
+		glow.active = false;
+	}
+	void OnMouseUp() {
+		audio.PlayOneShot(mouseClick);
+		Activate(true);
+	}
+	public void Activate(bool goBack) {
+		if (isActive == false && 
+			profiles.isShowing == true &&
+			profiles.isLocked == false &&
+			profiles.isDeletePromtShowing == false) {
+			isActive = true;
+			glow.active = true;
+			// A green value above 1 is stored in the colour as is and marks the active slot.
+			Color c = new Color(0,6,0, 1);
+			glow.renderer.material.color = c;
+			profiles.DeActivateGlows(this);
+			profiles.isLocked = true;
+			profiles.menuContent.TurnOffGUI();
+			// goBack is false when the active slot is only highlighted on opening, so the screen
+			// stays open.
+			if (goBack) Tools.Invoke("GoBack", 1, profiles.gameObject);
+			Tools.Invoke("Unlock", 1, profiles.gameObject);
+		}
+	}
+	public void DeActivate() {
+		isActive = false;
+		Color c = new Color(1,1,1);
+		glow.renderer.material.color = c;
+		glow.active = false;
+	}
+}
