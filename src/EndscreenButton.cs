@@ -25,6 +25,46 @@ public partial class EndscreenButton : MonoBehaviour
 
 	bool mouseOver;
 	
+	void Start ()
+	{
+		origScale = transform.localScale;
+		st = (ScaleTween)GetComponent(typeof(ScaleTween));
+		Component[] copies = GetComponentsInChildren(typeof(CopyTextFromParent));
+		childTextsArr = new CopyTextFromParent[copies.Length];
+		copies.CopyTo(childTextsArr, 0);
+	}
+	
+	/// <summary>
+	/// Only starts the fade: ShowButtons calls it in the frame that activates the button, before
+	/// its Start has run. The first step sets the texts almost transparent.
+	/// </summary>
+	public void FadeIn()
+	{
+		count = 0;
+		fadeIn = true;
+	}
+	
+	void FadeInExec()
+	{
+		count++;
+		
+		// Keeps each text's colour and fades only its alpha, as the outline copies differ in colour.
+		float alpha = Tween.easeInOutRegular(count, 0, 1, COUNT_TO);
+		Color c = changeText.renderer.material.color;
+		changeText.renderer.material.color = new Color(c.r, c.g, c.b, alpha);
+		for (int i = 0; i < childTextsArr.Length; i++)
+		{
+			c = childTextsArr[i].renderer.material.color;
+			childTextsArr[i].renderer.material.color = new Color(c.r, c.g, c.b, alpha);
+		}
+		
+		if (count >= COUNT_TO)
+		{
+			count = 0;
+			fadeIn = false;
+		}
+	}
+	
 	void Update () 
 	{
 		if(fadeIn)

@@ -208,4 +208,16 @@ public partial class EvilGoboAnimation : MonoBehaviour
 			
 		prevFrame = curFrame;
 	}
+
+	void SetSpriteAnimation (int frame, int colCount, int rowCount, int rowNumber, int colNumber, int totalCells)
+	{
+		int index = frame % totalCells;
+		Vector2 size = new Vector2 (1.0f / colCount, 1.0f / rowCount);
+		int uIndex = index % colCount;
+		int vIndex = index / colCount;
+		// Texture v runs up from the bottom, so row 0 sits at the top of the sheet.
+		offset = new Vector2 ((uIndex + colNumber) * size.x, (1.0f - size.y) - (vIndex + rowNumber) * size.y);
+		theRenderer.material.SetTextureOffset ("_MainTex", offset);
+		theRenderer.material.SetTextureScale ("_MainTex", size);
+	}
 }

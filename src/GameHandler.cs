@@ -46,7 +46,7 @@ public class GameHandler : MonoBehaviour
 	public float timeNotInLevel = 0;
 	public MonsterStealingInkScript monsterStealingInk;
 	public bool lvlStartFade = false;
-	public ArrayList activtityHandlers;
+	public ArrayList activtityHandlers = new ArrayList();
 	public AudioListener audioListener;
 	private float lastRealTimeSinceStart = -1f;
 	public bool beginGamePauseMode = true;

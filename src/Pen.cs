@@ -10,7 +10,8 @@ public class Pen : MonoBehaviour
         Deleting,
         Inactive,
         Replenish,
-        DeleteReplenish
+        DeleteReplenish,
+        Suck
     }
     
     public float width = 1.6f;

@@ -26,6 +26,8 @@ public class Transition : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 		t = transform.GetChild(0);
 		complete = true;
+		inPos = new Vector3(0, 0, 10);
+		outPos = new Vector3(0, 0, 0.1f);
 	}
 	
 	public void TransIn(string callMethod, GameObject g)

@@ -1,0 +1,65 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// One stroke inside a combined drawing; the combined parent's rigidbody carries it.
+/// </summary>
+public class DrawingPart : MonoBehaviour
+{
+	public float inkAmount;
+	public GameObject deleteEffect;
+	public Vector3 lineRenderPos;
+	public ArrayList mousetrail = new ArrayList();
+
+	/// <summary>
+	/// Two world points per segment collider, its two ends, so the trail is read in pairs.
+	/// </summary>
+	public void MakeColliderPoints ()
+	{
+
+		mousetrail = new ArrayList();
+
+		Component[] capsules = GetComponentsInChildren(typeof(CapsuleCollider));
+
+		for (int i = 0; i < capsules.Length; i++)
+		{
+			CapsuleCollider cc = (CapsuleCollider) capsules[i];
+			Transform t = cc.transform;
+
+			// The capsule lies along its local x axis (direction 0); its straight part ends one
+			// radius inside each cap.
+			float halfLength = cc.height * 0.5f - cc.radius;
+
+			mousetrail.Add(t.position + t.rotation * (cc.center - new Vector3(halfLength, 0, 0)));
+			mousetrail.Add(t.position + t.rotation * (cc.center + new Vector3(halfLength, 0, 0)));
+		}
+
+	}
+
+	public void SpawnInkParticles ()
+	{
+
+		Component[] colliders = GetComponentsInChildren(typeof(Collider));
+		Vector3 pos = transform.position;
+
+		if (colliders.Length > 0)
+		{
+			// Segment positions are the stroke's points; their middle is where the part is seen.
+			pos = Vector3.zero;
+
+			for (int i = 0; i < colliders.Length; i++)
+			{
+				pos += colliders[i].transform.position;
+			}
+
+			pos /= colliders.Length;
+		}
+
+		if (deleteEffect != null)
+		{
+			Instantiate(deleteEffect, pos, Quaternion.identity);
+		}
+
+	}
+
+}
