@@ -205,7 +205,14 @@ namespace UnityEngine
 		public float maxEnergy;
 		public float minEmission;
 		public float maxEmission;
-		public Particle[] particles = new Particle[0];
+		Particle[] particleArray = new Particle[0];
+
+		// As in the engine, reading gives a copy and writing copies the array in.
+		public Particle[] particles
+		{
+			get { return (Particle[])particleArray.Clone(); }
+			set { particleArray = (Particle[])value.Clone(); }
+		}
 	}
 
 	public class ParticleAnimator : Component
