@@ -65,6 +65,7 @@ public class Profiles : MonoBehaviour {
 	}
 	public void UnlockBack() {
 		isLocked = false;
+		menuContent.TurnOnGUI();
 		posTweensToStart[1].sendMessageOnComplete = false;
 		posTweensToStart[1].message =  "";
 		posTweensToStart[1].messageTarget = null;

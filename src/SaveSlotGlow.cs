@@ -49,10 +49,10 @@ public class SaveSlotGlow : MonoBehaviour {
 			profiles.DeActivateGlows(this);
 			profiles.isLocked = true;
 			profiles.menuContent.TurnOffGUI();
-			// goBack is false when the active slot is only highlighted on opening, so the screen
-			// stays open.
-			if (goBack) Tools.Invoke("GoBack", 1, profiles.gameObject);
+			// Unlock is queued first, so it runs before GoBack in the same frame. goBack is false
+			// when the active slot is only highlighted on opening, so the screen stays open.
 			Tools.Invoke("Unlock", 1, profiles.gameObject);
+			if (goBack) Tools.Invoke("GoBack", 1, profiles.gameObject);
 		}
 	}
 	public void DeActivate() {
