@@ -376,7 +376,7 @@ public class GameHandler : MonoBehaviour
 		if (GameHandler.instance == null) return;
 		
 		// A missing reference makes the scene be searched again each frame until it is found.
-		if (max == null || pen == null || monsterStealingInk == null)
+		if (max == null || pen == null)
 		{
 			SetStatics();
 			InitObjects();
