@@ -1,0 +1,106 @@
+using UnityEngine;
+using Xunit;
+
+public class InkTests
+{
+	static InkPowerUp pickup;
+	static MonsterStealingInkScript monster;
+
+	// A level with a pickup and the monster's theft zone, and what extra adds.
+	static Levels.Game Level(System.Action extra = null)
+	{
+		return new Levels.Game(() =>
+		{
+			pickup = Levels.Add<InkPowerUp>("Pickup", new Vector3(20, 3, 0));
+			monster = Levels.Add<MonsterStealingInkScript>("Monster", new Vector3(60, 3, 0));
+			if (extra != null)
+				extra();
+		});
+	}
+
+	static void Enter(Component zone)
+	{
+		zone.SendMessage("OnTriggerEnter", GameHandler.instance.max.collider, SendMessageOptions.DontRequireReceiver);
+	}
+
+	[Fact]
+	public void PickupsRefillAndScoreThenTheMonsterTakesTheInkBack()
+	{
+		Levels.NewSession();
+		InkPowerUp other = null, secret = null;
+		Levels.Game game = Level(() =>
+		{
+			other = Levels.Add<InkPowerUp>("Pickup", Vector3.zero);
+			secret = Levels.Add<InkPowerUp>("Secret", Vector3.zero);
+			secret.isSecret = true;
+			secret.secretId = 3;
+		});
+		game.Begin();
+		Levels.Stroke(0, new Vector3(-30, 30, 0), new Vector3(-10, 30, 0), new Vector3(10, 30, 0), new Vector3(30, 30, 0));
+		Assert.Equal(60, game.pen.inkUsed, 3);
+
+		// Two pickups a frame apart stack onto one refill; a second touch counts nothing.
+		Enter(pickup);
+		Levels.Frames(1);
+		Enter(other);
+		Enter(other);
+		Enter(secret);
+		Levels.Seconds(1.5f);
+		Assert.Equal(40, game.pen.inkUsed, 3);
+		Assert.Equal(0.6f, game.pen.ink.transform.localScale.x, 3);
+		Score score = game.handler.score;
+		Assert.Equal(2, score.score);
+		Assert.Equal("2/2", score.hud.text);
+		Assert.Equal(1, score.hud.lightInBulp, 3);
+		Assert.Equal(1, score.secrets);
+		Assert.Equal(1, score.maxSecrets);
+		Assert.Equal(new object[] { 3 }, score.secretsNameArr.ToArray());
+		Assert.False(pickup || other || secret);
+
+		// The theft wipes the drawings without refund and leaves only the ink picked up since
+		// the last checkpoint.
+		Enter(monster);
+		Levels.Seconds(1.5f);
+		Assert.Empty(Object.FindObjectsOfType(typeof(Drawing)));
+		Assert.Equal(80, game.pen.inkUsed, 3);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void ACheckpointEmptiesTheTheftAndFullInkOrFullMarkerRefill()
+	{
+		Levels.NewSession();
+		Levels.Game game = Level();
+		game.handler.score.checkPoints = new[] { monster.transform };
+		game.Begin();
+		Enter(pickup);
+		Levels.Seconds(1.5f);
+
+		Input.Type(CheatCodeChecker.nextCheckpointCheatCode);
+		Levels.Frames(1);
+		Assert.Equal(monster.transform.position, game.max.transform.position);
+		Enter(monster);
+		Levels.Seconds(1.5f);
+		Assert.Equal(100, game.pen.inkUsed, 3);
+
+		// The code's keys may come over several frames.
+		string code = CheatCodeChecker.fullInkCheatCode;
+		Input.Type(code.Substring(0, 3));
+		Levels.Frames(1);
+		Input.Type(code.Substring(3));
+		Levels.Seconds(1.5f);
+		Assert.Equal(0, game.pen.inkUsed, 3);
+
+		// In full-marker mode the pickups are gone, the pen starts full and nothing is stolen.
+		Levels.NewSession();
+		SettingsHandler.fullMarker = true;
+		game = Level();
+		game.Begin();
+		Assert.False(pickup);
+		Levels.Stroke(0, new Vector3(-30, 30, 0), new Vector3(-10, 30, 0));
+		Enter(monster);
+		Levels.Seconds(1.5f);
+		Assert.Single(Object.FindObjectsOfType(typeof(Drawing)));
+		Assert.Equal(20, game.pen.inkUsed, 3);
+	}
+}
