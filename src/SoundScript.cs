@@ -187,7 +187,7 @@ public class SoundScript : MonoBehaviour {
                     // The surface's walkSound is layered on the impact sound at a shorter range of
                     // 150.
                     otherColissionSound = atr.walkSound;
-                    Tools.MakeSoundObject(gameObject, colPos, otherColissionSound, 150);
+                    Tools.MakeSoundObject(colPos, otherColissionSound, 150);
 
                 }
                 else
