@@ -6,14 +6,6 @@ using UnityEngine;
 public class EndTrigger : MonoBehaviour
 {
 	private bool triggered = false;
-	private EndLevelFeedback elf;
-	
-	void Start()
-	{
-		// GameHandler searches the scene again each frame and finds no inactive results screen, so
-		// the reference is kept from the level start, before EndLevelFeedback.Init hides it.
-		elf = GameHandler.instance.elf;
-	}
 	
 	void OnTriggerEnter(Collider other)
 	{
@@ -28,7 +20,7 @@ public class EndTrigger : MonoBehaviour
 			
 			// EndLevelFeedback.Init leaves its object inactive, and an inactive object gets no
 			// messages, so it is switched on before ShowScores is sent.
-			GameObject elfObject = elf.gameObject;
+			GameObject elfObject = GameHandler.instance.elf.gameObject;
 			elfObject.active = true;
 			elfObject.SendMessage("ShowScores");
 		}

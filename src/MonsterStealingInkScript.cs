@@ -6,11 +6,6 @@ using UnityEngine;
 /// </summary>
 public class MonsterStealingInkScript : MonoBehaviour
 {
-	void Start()
-	{
-		GameHandler.instance.monsterStealingInk = this;
-	}
-	
 	void OnTriggerEnter(Collider other)
 	{
 		if (other.gameObject == GameHandler.instance.max)
