@@ -234,7 +234,7 @@ public class Enemy : MonoBehaviour
 		case States.WALKING:
 	
 			// Returns right away, so this step skips the move and blocked checks.
-			if (beginPutOnHatTime+putOnHatCycleTimeRandomized < Time.time) {
+			if (!neverPutOnHat && beginPutOnHatTime+putOnHatCycleTimeRandomized < Time.time) {
 				putOnHatCycleTimeRandomized = putOnHatCycleTime + Random.Range(-putOnHatCycleTime/2, putOnHatCycleTime/2 );
 				PutOnHat ();
 				return;
@@ -271,12 +271,13 @@ public class Enemy : MonoBehaviour
 			
 			// No floor 5 units ahead means a ledge. Chasing enemies stop at it; patrolling ones
 			// turn back.
+			bool stopAtLedge = false;
 			if (dir != 0 && !DirBlocked(transform.position + new Vector3(dir * 5,0,0), Vector3.down,10)) {
 				
 				if (chaseMax) {
 					jointDrive.mode = JointDriveMode.Velocity;
 					moveJoint.targetVelocity = Vector3.zero;
-					
+					stopAtLedge = true;
 				} else {
 					StartTurn(-dir);
 				}
@@ -302,7 +303,7 @@ public class Enemy : MonoBehaviour
 				StartTurn (-1);
 			}
 		
-			if (dir != 0) {
+			if (dir != 0 && !stopAtLedge) {
 				jointDrive.mode = JointDriveMode.Velocity;
 				// The target velocity is -dir * speed, so the joint's drive axis is taken as the
 				// reverse of world x.
