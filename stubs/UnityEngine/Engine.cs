@@ -313,11 +313,6 @@ namespace UnityEngine
 			Console.WriteLine(message);
 		}
 
-		public static void LogWarning(object message)
-		{
-			Console.WriteLine("Warning: " + message);
-		}
-
 		public static void LogError(object message)
 		{
 			Engine.errors.Add("" + message);

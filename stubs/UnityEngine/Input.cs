@@ -139,16 +139,6 @@ namespace UnityEngine
 			return axes.TryGetValue(name, out value) ? value : 0;
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return State(keys, key);
-		}
-
-		public static bool GetKeyDown(KeyCode key)
-		{
-			return State(keys, key) && !State(keysBefore, key);
-		}
-
 		public static bool GetKeyUp(KeyCode key)
 		{
 			return !State(keys, key) && State(keysBefore, key);
@@ -223,7 +213,7 @@ namespace UnityEngine
 
 		public static Resolution currentResolution
 		{
-			get { return new Resolution { width = 1920, height = 1080, refreshRate = 60 }; }
+			get { return new Resolution { width = 1920, height = 1080 }; }
 		}
 
 		public static Resolution[] resolutions
@@ -233,7 +223,7 @@ namespace UnityEngine
 				int[,] sizes = { { 640, 480 }, { 800, 600 }, { 1024, 768 }, { 1280, 720 }, { 1280, 1024 }, { 1366, 768 }, { 1920, 1080 } };
 				Resolution[] result = new Resolution[sizes.GetLength(0)];
 				for (int i = 0; i < result.Length; i++)
-					result[i] = new Resolution { width = sizes[i, 0], height = sizes[i, 1], refreshRate = 60 };
+					result[i] = new Resolution { width = sizes[i, 0], height = sizes[i, 1] };
 				return result;
 			}
 		}

@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public const float PI = (float)System.Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float Epsilon = float.Epsilon;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 
@@ -19,12 +18,10 @@ namespace UnityEngine
 		public static float Tan(float f) { return (float)System.Math.Tan(f); }
 		public static float Atan2(float y, float x) { return (float)System.Math.Atan2(y, x); }
 		public static float Sqrt(float f) { return (float)System.Math.Sqrt(f); }
-		public static float Pow(float f, float p) { return (float)System.Math.Pow(f, p); }
 		public static float Ceil(float f) { return (float)System.Math.Ceiling(f); }
 		// Halves round to the even number, as System.Math.Round does.
 		public static float Round(float f) { return (float)System.Math.Round(f); }
 		// 0 counts as positive.
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
@@ -48,12 +45,6 @@ namespace UnityEngine
 
 		// t is clamped to 0..1.
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-
-		// Equal within a relative tolerance of a millionth (and a tiny absolute one near zero).
-		public static bool Approximately(float a, float b)
-		{
-			return Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-		}
 	}
 
 	public struct Vector2
@@ -510,11 +501,6 @@ namespace UnityEngine
 			this.height = height;
 		}
 
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
-
 		// The left and top edges are inside, the right and bottom ones are not.
 		public bool Contains(Vector2 point)
 		{
@@ -564,20 +550,6 @@ namespace UnityEngine
 			Encapsulate(bounds.max);
 		}
 
-		// Touching faces count as intersecting.
-		public bool Intersects(Bounds other)
-		{
-			Vector3 a0 = min, a1 = max, b0 = other.min, b1 = other.max;
-			return a0.x <= b1.x && a1.x >= b0.x && a0.y <= b1.y && a1.y >= b0.y && a0.z <= b1.z && a1.z >= b0.z;
-		}
-
-		// Points on the faces are inside.
-		public bool Contains(Vector3 point)
-		{
-			Vector3 a0 = min, a1 = max;
-			return point.x >= a0.x && point.x <= a1.x && point.y >= a0.y && point.y <= a1.y && point.z >= a0.z && point.z <= a1.z;
-		}
-
 		public override string ToString()
 		{
 			return "Center: " + m_center + ", Extents: " + m_extents;
@@ -599,8 +571,6 @@ namespace UnityEngine
 		public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
 		public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
 
-		public Vector3 GetPoint(float distance) { return m_origin + m_direction * distance; }
-
 		public override string ToString()
 		{
 			return "Origin: " + m_origin + ", Dir: " + m_direction;
@@ -611,11 +581,10 @@ namespace UnityEngine
 	{
 		public int width;
 		public int height;
-		public int refreshRate;
 
 		public override string ToString()
 		{
-			return width + " x " + height + " @ " + refreshRate + "Hz";
+			return width + " x " + height;
 		}
 	}
 

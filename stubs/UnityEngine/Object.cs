@@ -528,12 +528,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
@@ -548,21 +542,6 @@ namespace UnityEngine
 			Vector3 local = Quaternion.Inverse(rotation) * (point - position);
 			Vector3 s = lossyScale;
 			return new Vector3(Divide(local.x, s.x), Divide(local.y, s.y), Divide(local.z, s.z));
-		}
-
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
-		public void Rotate(Vector3 eulerAngles)
-		{
-			localRotation = localRotation * Quaternion.Euler(eulerAngles);
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			position += rotation * translation;
 		}
 
 		public int childCount
@@ -593,11 +572,6 @@ namespace UnityEngine
 		public Transform Find(string name)
 		{
 			return FindChild(name);
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return children.ToArray().GetEnumerator();
 		}
 	}
 

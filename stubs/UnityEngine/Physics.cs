@@ -7,15 +7,11 @@ namespace UnityEngine
 {
 	public class PhysicMaterial : Object
 	{
-		public float dynamicFriction;
-		public float staticFriction;
-		public float bounciness;
 	}
 
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
 		public Collider collider;
 
@@ -33,9 +29,6 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		public Vector3 point;
-		public Vector3 normal;
-		public Collider thisCollider;
-		public Collider otherCollider;
 	}
 
 	/// <summary>Built by the host and sent with OnCollisionEnter, as the engine would.</summary>
@@ -67,12 +60,8 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public float mass = 1;
-		public float drag;
-		public float angularDrag = 0.05f;
 		public bool isKinematic;
-		public bool useGravity = true;
 		public bool detectCollisions = true;
-		public bool freezeRotation;
 
 		// A force applied over one physics step.
 		public void AddForce(Vector3 force)
@@ -118,10 +107,9 @@ namespace UnityEngine
 
 		// Distance along a normalized ray to where it enters this collider; a ray that starts
 		// inside does not hit.
-		internal virtual bool Raycast(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		internal virtual bool Raycast(Vector3 origin, Vector3 direction, out float distance)
 		{
 			distance = 0;
-			normal = Vector3.zero;
 			return false;
 		}
 
@@ -180,7 +168,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal override bool Raycast(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		internal override bool Raycast(Vector3 origin, Vector3 direction, out float distance)
 		{
 			Quaternion inverse = Quaternion.Inverse(transform.rotation);
 			Vector3 o = inverse * (origin - transform.TransformPoint(center));
@@ -188,9 +176,7 @@ namespace UnityEngine
 			Vector3 h = HalfExtents;
 			float near = float.NegativeInfinity;
 			float far = float.PositiveInfinity;
-			Vector3 localNormal = Vector3.zero;
 			distance = 0;
-			normal = Vector3.zero;
 			for (int axis = 0; axis < 3; axis++)
 			{
 				float oa = axis == 0 ? o.x : axis == 1 ? o.y : o.z;
@@ -204,27 +190,14 @@ namespace UnityEngine
 				}
 				float t1 = (-ha - oa) / da;
 				float t2 = (ha - oa) / da;
-				float sign = -1;
-				if (t1 > t2)
-				{
-					float tmp = t1;
-					t1 = t2;
-					t2 = tmp;
-					sign = 1;
-				}
-				if (t1 > near)
-				{
-					near = t1;
-					localNormal = new Vector3(axis == 0 ? sign : 0, axis == 1 ? sign : 0, axis == 2 ? sign : 0);
-				}
-				far = Mathf.Min(far, t2);
+				near = Mathf.Max(near, Mathf.Min(t1, t2));
+				far = Mathf.Min(far, Mathf.Max(t1, t2));
 				if (near > far)
 					return false;
 			}
 			if (near < 0)
 				return false;
 			distance = near;
-			normal = transform.rotation * localNormal;
 			return true;
 		}
 
@@ -256,14 +229,9 @@ namespace UnityEngine
 			get { return new Bounds(transform.TransformPoint(center), Vector3.one * WorldRadius * 2); }
 		}
 
-		internal override bool Raycast(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
+		internal override bool Raycast(Vector3 origin, Vector3 direction, out float distance)
 		{
-			Vector3 c = transform.TransformPoint(center);
-			normal = Vector3.zero;
-			if (!SphereEntry(origin, direction, c, WorldRadius, out distance))
-				return false;
-			normal = (origin + direction * distance - c).normalized;
-			return true;
+			return SphereEntry(origin, direction, transform.TransformPoint(center), WorldRadius, out distance);
 		}
 
 		internal override bool OverlapsSphere(Vector3 point, float r)
@@ -320,12 +288,11 @@ namespace UnityEngine
 			}
 		}
 
-		internal override bool Raycast(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+		internal override bool Raycast(Vector3 origin, Vector3 dir, out float distance)
 		{
 			Vector3 a, b;
 			EndPoints(out a, out b);
 			float r = WorldRadius;
-			normal = Vector3.zero;
 			distance = 0;
 			if ((ClosestOnSegment(origin, a, b) - origin).sqrMagnitude <= r * r)
 				return false;
@@ -358,8 +325,6 @@ namespace UnityEngine
 			if (float.IsPositiveInfinity(best))
 				return false;
 			distance = best;
-			Vector3 p = origin + dir * best;
-			normal = (p - ClosestOnSegment(p, a, b)).normalized;
 			return true;
 		}
 
@@ -396,9 +361,6 @@ namespace UnityEngine
 	public struct JointDrive
 	{
 		public JointDriveMode mode;
-		public float positionSpring;
-		public float positionDamper;
-		public float maximumForce;
 	}
 
 	public class Joint : Component
@@ -417,7 +379,6 @@ namespace UnityEngine
 		public ConfigurableJointMotion angularYMotion = ConfigurableJointMotion.Free;
 		public ConfigurableJointMotion angularZMotion = ConfigurableJointMotion.Free;
 		public JointDrive xDrive;
-		public JointDrive yDrive;
 		public Vector3 targetVelocity;
 		public bool configuredInWorldSpace;
 		public JointProjectionMode projectionMode;
@@ -470,14 +431,12 @@ namespace UnityEngine
 			foreach (Collider col in Colliders(layerMask))
 			{
 				float d;
-				Vector3 n;
-				if (col.Raycast(origin, dir, out d, out n) && d <= distance && (!found || d < hitInfo.distance))
+				if (col.Raycast(origin, dir, out d) && d <= distance && (!found || d < hitInfo.distance))
 				{
 					found = true;
 					hitInfo.collider = col;
 					hitInfo.distance = d;
 					hitInfo.point = origin + dir * d;
-					hitInfo.normal = n;
 				}
 			}
 			return found;

@@ -98,14 +98,11 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		public bool useWorldSpace = true;
-		public float startWidth;
-		public float endWidth;
 		List<Vector3> positions = new List<Vector3>();
 
+		// Nothing is drawn, so the width is not kept.
 		public void SetWidth(float start, float end)
 		{
-			startWidth = start;
-			endWidth = end;
 		}
 
 		public void SetVertexCount(int count)
@@ -130,8 +127,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60;
-		public bool orthographic;
-		public float orthographicSize = 5;
 
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main
@@ -156,7 +151,7 @@ namespace UnityEngine
 		// The point on the plane at distance z in front of the camera, in camera space.
 		Vector3 ScreenToCamera(Vector3 position, float z)
 		{
-			float halfHeight = orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float halfHeight = z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			float halfWidth = halfHeight * aspect;
 			float nx = position.x / Screen.width * 2 - 1;
 			float ny = position.y / Screen.height * 2 - 1;
@@ -170,17 +165,7 @@ namespace UnityEngine
 
 		public Ray ScreenPointToRay(Vector3 position)
 		{
-			if (orthographic)
-				return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0)), transform.forward);
 			return new Ray(transform.position, transform.rotation * ScreenToCamera(position, 1));
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			float halfHeight = orthographic ? orthographicSize : local.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			float halfWidth = halfHeight * aspect;
-			return new Vector3((local.x / halfWidth + 1) * 0.5f * Screen.width, (local.y / halfHeight + 1) * 0.5f * Screen.height, local.z);
 		}
 	}
 
@@ -189,7 +174,6 @@ namespace UnityEngine
 		public Vector3 position;
 		public Vector3 velocity;
 		public float energy;
-		public float startEnergy;
 		public float size;
 		public Color color;
 	}
@@ -219,6 +203,5 @@ namespace UnityEngine
 	{
 		public Color[] colorAnimation = new Color[5];
 		public Vector3 force;
-		public bool autodestruct;
 	}
 }

@@ -11,6 +11,7 @@ public class DeathTests
 		enemy.gameObject.AddComponent(typeof(Rigidbody));
 		((BoxCollider)enemy.gameObject.AddComponent(typeof(BoxCollider))).size = new Vector3(4, 6, 4);
 		enemy.gameObject.AddComponent(typeof(ConfigurableJoint));
+		new GameObject("Sprite", typeof(MeshRenderer), typeof(EvilGoboAnimation)).transform.parent = enemy.transform;
 		return enemy;
 	}
 

@@ -13,7 +13,6 @@ public class EnemyTests
 	static void Play(Vector3 position, int dir, Action setup = null, float platform = 0)
 	{
 		Levels.NewSession();
-		UnityEngine.Random.seed = 1;
 		game = new Levels.Game(() =>
 		{
 			if (platform != 0)

@@ -39,7 +39,6 @@ public class GimmickTests
 	public void WhackAMoleGivesItsRewardAfterFourHardHits()
 	{
 		Levels.NewSession();
-		UnityEngine.Random.seed = 1;
 		WackAMoleGimick gimmick = null;
 		new Levels.Game(() =>
 		{

@@ -19,6 +19,7 @@ static class Levels
 		Engine.Reset();
 		string prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".prefs");
 		PlayerPrefs.FilePath = prefs;
+		UnityEngine.Random.seed = 1;
 		SettingsHandler.superMax = false;
 		SettingsHandler.speedMode = false;
 		SettingsHandler.fullMarker = false;
@@ -84,10 +85,17 @@ static class Levels
 		return box;
 	}
 
-	/// <summary>Screen point of a world point on the drawing plane, seen by the level's camera.</summary>
-	public static Vector3 Screen(Vector3 world)
+	/// <summary>
+	/// The screen pixel at which a camera (the level's, unless given) sees a world point: the
+	/// engine's perspective, a field of view of 60 degrees and the screen's aspect.
+	/// </summary>
+	public static Vector3 Screen(Vector3 world, Camera cam = null)
 	{
-		return GameHandler.instance.cam.WorldToScreenPoint(world);
+		cam = cam ?? GameHandler.instance.cam;
+		Vector3 local = Quaternion.Inverse(cam.transform.rotation) * (world - cam.transform.position);
+		float halfHeight = local.z * Mathf.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad);
+		float halfWidth = halfHeight * UnityEngine.Screen.width / UnityEngine.Screen.height;
+		return new Vector3((local.x / halfWidth + 1) * 0.5f * UnityEngine.Screen.width, (local.y / halfHeight + 1) * 0.5f * UnityEngine.Screen.height, local.z);
 	}
 
 	public static void Press(string button)

@@ -154,7 +154,7 @@ public class MenuTests
 
 	static void ClickOn(Menu m, GameObject go)
 	{
-		Vector3 p = m.cam.WorldToScreenPoint(go.transform.position);
+		Vector3 p = Levels.Screen(go.transform.position, m.cam);
 		Input.SetMousePosition(p.x, p.y);
 		Levels.Frames(1);
 		Click();
