@@ -27,11 +27,16 @@ public static class Program
 		Engine.RegisterLevel("loader", null);
 	}
 
-	// StartGame, a Tools and a Transition, whose panel is its child 0 and whose dummy loader sits
-	// under its camera.
 	static void BuildStartScene()
 	{
 		new GameObject("Tools", typeof(Tools));
+		StartGame start = (StartGame)new GameObject("StartGame").AddComponent(typeof(StartGame));
+		start.trans = BuildTransition();
+	}
+
+	/// <summary>The start scene's Transition: its panel is child 0, its dummy loader sits under its camera.</summary>
+	public static Transition BuildTransition()
+	{
 		GameObject transition = new GameObject("Transition");
 		new GameObject("Panel").transform.parent = transition.transform;
 		GameObject camera = new GameObject("Transition Camera", typeof(Camera));
@@ -40,7 +45,6 @@ public static class Program
 		dummyLoader.transform.parent = camera.transform;
 		Transition trans = (Transition)transition.AddComponent(typeof(Transition));
 		trans.dummyLoader = dummyLoader;
-		StartGame start = (StartGame)new GameObject("StartGame").AddComponent(typeof(StartGame));
-		start.trans = trans;
+		return trans;
 	}
 }

@@ -5,18 +5,6 @@ using Xunit;
 
 public class BossTests
 {
-	// The level's sound rig: metronome, microphone, music looper and mixer.
-	public static MusicLooperWii SoundRig()
-	{
-		new GameObject("Microphone");
-		((Metronom)new GameObject("soundController").AddComponent(typeof(Metronom))).bpm = 120;
-		MusicLooperWii looper = (MusicLooperWii)new GameObject("soundLooper", typeof(AudioSource)).AddComponent(typeof(MusicLooperWii));
-		looper.musicPlayer = Levels.Prefab("Music Player", typeof(AudioSource));
-		looper.musicLoop = new AudioClip("loop", 8);
-		new GameObject("Audio Mixer", typeof(AudioMixer));
-		return looper;
-	}
-
 	static bool Playing(Component owner, AudioClip clip)
 	{
 		return Array.Exists(owner.GetComponents(typeof(AudioSource)), s => ((AudioSource)s).clip == clip && ((AudioSource)s).isPlaying);
@@ -36,7 +24,7 @@ public class BossTests
 		MusicLooperWii looper = null;
 		Levels.Game game = new Levels.Game(() =>
 		{
-			looper = SoundRig();
+			looper = Levels.SoundRig();
 			monster = Levels.Add<TheMonster>("The Monster", new Vector3(40, 10, 0));
 			monster.wakeDistance = 30;
 			monster.dyingTime = 1;

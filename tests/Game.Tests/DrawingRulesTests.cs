@@ -4,11 +4,6 @@ using Xunit;
 
 public class DrawingRulesTests
 {
-	static Drawing[] Drawings()
-	{
-		return Object.FindObjectsOfType(typeof(Drawing)).Cast<Drawing>().ToArray();
-	}
-
 	static Bounds Extent(Drawing drawing)
 	{
 		Component[] segments = drawing.GetComponentsInChildren(typeof(CapsuleCollider));
@@ -40,7 +35,7 @@ public class DrawingRulesTests
 		Hold(new Vector3(-40, 40, 0), new Vector3(0, 40, 0), new Vector3(40, 40, 0), new Vector3(40, 10, 0));
 
 		// Ended while the button is still held: 40 + 40 + the last 20 units down to y 20.
-		Drawing drawing = Assert.Single(Drawings());
+		Drawing drawing = Assert.Single(Levels.Drawings());
 		Assert.NotEmpty(drawing.GetComponentsInChildren(typeof(CapsuleCollider)));
 		Assert.Equal(100, drawing.inkAmount, 3);
 		Assert.InRange(Extent(drawing).min.y, 19, 21);
@@ -48,7 +43,7 @@ public class DrawingRulesTests
 		Levels.Frames(2);
 
 		Levels.Stroke(0, new Vector3(-40, 20, 0), new Vector3(-20, 20, 0));
-		Assert.Single(Drawings());
+		Assert.Single(Levels.Drawings());
 		Assert.Equal(100, game.pen.inkUsed, 3);
 		Assert.Empty(Engine.errors);
 	}
@@ -61,13 +56,13 @@ public class DrawingRulesTests
 		game.Begin();
 
 		Levels.Stroke(0, new Vector3(-30, 30, 0), new Vector3(-10, 30, 0), new Vector3(10, 30, 0), new Vector3(30, 30, 0));
-		Drawing stopped = Assert.Single(Drawings());
+		Drawing stopped = Assert.Single(Levels.Drawings());
 		Assert.Equal(20, stopped.inkAmount, 3);
 		Assert.True(Extent(stopped).max.x < -2);
 
 		// Pressed inside the wall: the stroke begins where the pen leaves it, at x 10.
 		Levels.Stroke(0, new Vector3(0, 40, 0), new Vector3(10, 40, 0), new Vector3(30, 40, 0));
-		Drawing started = Assert.Single(Drawings(), d => d != stopped);
+		Drawing started = Assert.Single(Levels.Drawings(), d => d != stopped);
 		Assert.Equal(20, started.inkAmount, 3);
 		Assert.True(Extent(started).min.x > 2);
 		Assert.Equal(40, game.pen.inkUsed, 3);
@@ -86,7 +81,7 @@ public class DrawingRulesTests
 		// 10 units asked, 3 left: the stroke gets 3, less than the 6 a drawing needs.
 		Levels.Stroke(0, new Vector3(-40, 50, 0), new Vector3(-30, 50, 0));
 
-		Assert.Single(Drawings());
+		Assert.Single(Levels.Drawings());
 		Assert.Equal(97, game.pen.inkUsed, 3);
 		Assert.Empty(Engine.errors);
 	}
@@ -99,12 +94,12 @@ public class DrawingRulesTests
 		game.Begin();
 		Levels.Stroke(0, new Vector3(-20, 28, 0), new Vector3(20, 31, 0));
 		Levels.Stroke(0, new Vector3(-20, 15, 0), new Vector3(0, 16, 0));
-		Drawing beside = Drawings().Single(d => Extent(d).max.y < 20);
+		Drawing beside = Levels.Drawings().Single(d => Extent(d).max.y < 20);
 		float besideInk = beside.inkAmount;
 
 		Levels.Stroke(0, new Vector3(-1, 40, 0), new Vector3(1, 22, 0));
 
-		Drawing[] drawings = Drawings();
+		Drawing[] drawings = Levels.Drawings();
 		Assert.Equal(2, drawings.Length);
 		Assert.Contains(beside, drawings);
 		Assert.Equal(besideInk, beside.inkAmount);

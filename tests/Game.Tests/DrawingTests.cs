@@ -3,11 +3,6 @@ using Xunit;
 
 public class DrawingTests
 {
-	static Drawing[] Drawings()
-	{
-		return System.Array.ConvertAll(Object.FindObjectsOfType(typeof(Drawing)), o => (Drawing)o);
-	}
-
 	[Fact]
 	public void MouseStrokeBecomesAPhysicalDrawingThatCostsItsLength()
 	{
@@ -17,7 +12,7 @@ public class DrawingTests
 
 		Levels.Stroke(0, new Vector3(-30, 30, 0), new Vector3(-20, 30, 0), new Vector3(-10, 30, 0));
 
-		Drawing drawing = Assert.Single(Drawings());
+		Drawing drawing = Assert.Single(Levels.Drawings());
 		Assert.Equal(20, drawing.inkAmount, 3);
 		Assert.Equal(20, game.pen.inkUsed, 3);
 		Assert.False(drawing.rigidbody.isKinematic);
@@ -39,7 +34,7 @@ public class DrawingTests
 		Levels.Stroke(1, new Vector3(-20, 30, 0));
 		Levels.Seconds(1.5f);
 
-		Assert.Empty(Drawings());
+		Assert.Empty(Levels.Drawings());
 		Assert.Equal(0, game.pen.inkUsed, 3);
 		Assert.Empty(Engine.errors);
 	}

@@ -50,10 +50,7 @@ public class EndLevelTests
 			loader = level + 3;
 
 			new GameObject("LoadHandler", typeof(LoadHandler));
-			Transform transition = new GameObject("Transition").transform;
-			Child("Panel", transition);
-			GameObject dummy = Child("Dummy Loader", Child("Transition Camera", transition, typeof(Camera)).transform, typeof(MeshRenderer));
-			((Transition)transition.gameObject.AddComponent(typeof(Transition))).dummyLoader = dummy;
+			Program.BuildTransition();
 
 			Application.LoadLevel(level + 1);
 			Levels.Until(() => game.handler && game.handler.inGame);
@@ -84,11 +81,6 @@ public class EndLevelTests
 			EndscreenButton button = (EndscreenButton)go.AddComponent(typeof(EndscreenButton));
 			button.changeText = Text(name + " Text", go.transform);
 			return button;
-		}
-
-		public void Enter(Component zone)
-		{
-			zone.SendMessage("OnTriggerEnter", game.max.collider, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public bool Shown(EndscreenButton button)
@@ -132,10 +124,10 @@ public class EndLevelTests
 			Pickup(true, 1);
 		});
 		Assert.Equal("1:45", r.speedRun.text);
-		r.Enter(pickup);
-		r.Enter(secret);
+		Levels.Enter(pickup);
+		Levels.Enter(secret);
 		Levels.Seconds(3);
-		r.Enter(r.end);
+		Levels.Enter(r.end);
 
 		// Three seconds of play: the time since the level start less the time before play, rounded up.
 		Levels.Until(() => r.time.text == "0:04");
@@ -173,7 +165,7 @@ public class EndLevelTests
 		save.SaveGame(1, 90, 0, new int[0]);
 		Results r = new Results(1, () => Pickup(false, 0));
 		Levels.Seconds(60);
-		r.Enter(r.end);
+		Levels.Enter(r.end);
 
 		// Nothing picked up and no secrets: all three buttons come at once, with no popup.
 		Levels.Until(() => r.Shown(r.elf.tryAgainBtn) && r.Shown(r.elf.menuBtn));
@@ -197,8 +189,8 @@ public class EndLevelTests
 		InkPowerUp pickup = null;
 		Results r = new Results(1, () => pickup = Pickup(false, 0));
 		Input.Type(CheatCodeChecker.fullInkCheatCode);
-		r.Enter(pickup);
-		r.Enter(r.end);
+		Levels.Enter(pickup);
+		Levels.Enter(r.end);
 
 		// All pickups taken hold the count two seconds.
 		Levels.Until(() => r.pickups.text == "1/1");

@@ -1,14 +1,8 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class ErasingRulesTests
 {
-	static Drawing[] Drawings()
-	{
-		return Object.FindObjectsOfType(typeof(Drawing)).Cast<Drawing>().ToArray();
-	}
-
 	static void Erase(Vector3 at)
 	{
 		Levels.Stroke(1, at);
@@ -42,17 +36,17 @@ public class ErasingRulesTests
 		Levels.Stroke(0, new Vector3(-25, 28, 0), new Vector3(25, 31, 0));
 		foreach (float x in new float[] { -15, 0, 15 })
 			Levels.Stroke(0, new Vector3(x - 1, 36, 0), new Vector3(x + 1, 24, 0));
-		Drawing all = Assert.Single(Drawings());
+		Drawing all = Assert.Single(Levels.Drawings());
 		Assert.Equal(4, all.GetComponentsInChildren(typeof(DrawingPart)).Length);
 		float cross = new Vector3(2, 12, 0).magnitude;
 
 		Erase(new Vector3(14.333f, 34, 0));
-		Drawing rest = Assert.Single(Drawings());
+		Drawing rest = Assert.Single(Levels.Drawings());
 		Assert.Equal(3, rest.GetComponentsInChildren(typeof(DrawingPart)).Length);
 		Assert.Equal(game.pen.inkUsed, rest.inkAmount, 3);
 
 		Erase(new Vector3(-7.5f, 29.05f, 0));
-		Drawing[] split = Drawings();
+		Drawing[] split = Levels.Drawings();
 		Assert.Equal(2, split.Length);
 		Assert.All(split, d =>
 		{
@@ -75,11 +69,11 @@ public class ErasingRulesTests
 
 		Scrub(45);
 		Levels.Seconds(2.5f);
-		Assert.Equal(2, Drawings().Length);
+		Assert.Equal(2, Levels.Drawings().Length);
 
 		Scrub(4);
 		Levels.Seconds(1.5f);
-		Assert.Empty(Drawings());
+		Assert.Empty(Levels.Drawings());
 		Assert.Equal(0, game.pen.inkUsed, 3);
 		Assert.Empty(Engine.errors);
 	}

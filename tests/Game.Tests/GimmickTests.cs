@@ -82,7 +82,7 @@ public class GimmickTests
 		SpaceInvaderCannon cannon = null;
 		Levels.Game game = new Levels.Game(() =>
 		{
-			BossTests.SoundRig();
+			Levels.SoundRig();
 			invaders = Levels.Add<SpaceInvadersGimmick>("Space Invaders", new Vector3(60, 40, 0));
 			Rewarding(invaders);
 			invaders.goboHitSounds = Clips();
@@ -136,7 +136,7 @@ public class GimmickTests
 		PhotoSecret photo = null;
 		Levels.Game game = new Levels.Game(() =>
 		{
-			BossTests.SoundRig();
+			Levels.SoundRig();
 			photo = Levels.Add<PhotoSecret>("Photo Spot", new Vector3(0, 3, 0));
 			photo.secret = new GameObject("Secret", typeof(Rigidbody));
 			photo.secretParticles = Levels.Prefab("Secret Particles");

@@ -18,11 +18,6 @@ public class InkTests
 		});
 	}
 
-	static void Enter(Component zone)
-	{
-		zone.SendMessage("OnTriggerEnter", GameHandler.instance.max.collider, SendMessageOptions.DontRequireReceiver);
-	}
-
 	[Fact]
 	public void PickupsRefillAndScoreThenTheMonsterTakesTheInkBack()
 	{
@@ -40,11 +35,11 @@ public class InkTests
 		Assert.Equal(60, game.pen.inkUsed, 3);
 
 		// Two pickups a frame apart stack onto one refill; a second touch counts nothing.
-		Enter(pickup);
+		Levels.Enter(pickup);
 		Levels.Frames(1);
-		Enter(other);
-		Enter(other);
-		Enter(secret);
+		Levels.Enter(other);
+		Levels.Enter(other);
+		Levels.Enter(secret);
 		Levels.Seconds(1.5f);
 		Assert.Equal(40, game.pen.inkUsed, 3);
 		Assert.Equal(0.6f, game.pen.ink.transform.localScale.x, 3);
@@ -59,7 +54,7 @@ public class InkTests
 
 		// The theft wipes the drawings without refund and leaves only the ink picked up since
 		// the last checkpoint.
-		Enter(monster);
+		Levels.Enter(monster);
 		Levels.Seconds(1.5f);
 		Assert.Empty(Object.FindObjectsOfType(typeof(Drawing)));
 		Assert.Equal(80, game.pen.inkUsed, 3);
@@ -73,13 +68,13 @@ public class InkTests
 		Levels.Game game = Level();
 		game.handler.score.checkPoints = new[] { monster.transform };
 		game.Begin();
-		Enter(pickup);
+		Levels.Enter(pickup);
 		Levels.Seconds(1.5f);
 
 		Input.Type(CheatCodeChecker.nextCheckpointCheatCode);
 		Levels.Frames(1);
 		Assert.Equal(monster.transform.position, game.max.transform.position);
-		Enter(monster);
+		Levels.Enter(monster);
 		Levels.Seconds(1.5f);
 		Assert.Equal(100, game.pen.inkUsed, 3);
 
@@ -98,7 +93,7 @@ public class InkTests
 		game.Begin();
 		Assert.False(pickup);
 		Levels.Stroke(0, new Vector3(-30, 30, 0), new Vector3(-10, 30, 0));
-		Enter(monster);
+		Levels.Enter(monster);
 		Levels.Seconds(1.5f);
 		Assert.Single(Object.FindObjectsOfType(typeof(Drawing)));
 		Assert.Equal(20, game.pen.inkUsed, 3);

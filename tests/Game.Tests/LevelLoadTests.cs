@@ -32,13 +32,7 @@ public class LevelLoadTests
 			loader.loadingText = (ChangeText)text.GetComponent(typeof(ChangeText));
 		});
 
-		GameObject transition = new GameObject("Transition");
-		new GameObject("Panel").transform.parent = transition.transform;
-		GameObject camera = new GameObject("Transition Camera", typeof(Camera));
-		camera.transform.parent = transition.transform;
-		GameObject dummyLoader = new GameObject("Dummy Loader", typeof(MeshRenderer));
-		dummyLoader.transform.parent = camera.transform;
-		((Transition)transition.AddComponent(typeof(Transition))).dummyLoader = dummyLoader;
+		Program.BuildTransition();
 		new GameObject("LoadHandler", typeof(LoadHandler));
 		Levels.Frames(1);
 

@@ -40,6 +40,15 @@ static class Levels
 		return SaveHandler.instance;
 	}
 
+	/// <summary>The next run of the game: a new engine over the same save file, and its save.</summary>
+	public static SaveHandler Restart()
+	{
+		string file = PlayerPrefs.FilePath;
+		Engine.Reset();
+		PlayerPrefs.FilePath = file;
+		return StartSave();
+	}
+
 	/// <summary>Loads a scene built by build as the only level, and runs its first frame.</summary>
 	public static void Load(Action build)
 	{
@@ -96,6 +105,31 @@ static class Levels
 		float halfHeight = local.z * Mathf.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad);
 		float halfWidth = halfHeight * UnityEngine.Screen.width / UnityEngine.Screen.height;
 		return new Vector3((local.x / halfWidth + 1) * 0.5f * UnityEngine.Screen.width, (local.y / halfHeight + 1) * 0.5f * UnityEngine.Screen.height, local.z);
+	}
+
+	public static Drawing[] Drawings()
+	{
+		return Array.ConvertAll(UnityEngine.Object.FindObjectsOfType(typeof(Drawing)), o => (Drawing)o);
+	}
+
+	/// <summary>The engine's trigger message when other (Max, unless given) enters the zone.</summary>
+	public static void Enter(Component zone, Component other = null)
+	{
+		Collider body = other != null ? other.collider : GameHandler.instance.max.collider;
+		zone.SendMessage("OnTriggerEnter", body, SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>The level's sound rig: the microphone, and the sound controller with its metronome, mixer and looper.</summary>
+	public static MusicLooperWii SoundRig()
+	{
+		new GameObject("Microphone");
+		GameObject controller = new GameObject("soundController", typeof(AudioMixer));
+		((Metronom)controller.AddComponent(typeof(Metronom))).bpm = 120;
+		MusicLooperWii looper = Add<MusicLooperWii>("soundLooper", Vector3.zero);
+		looper.transform.parent = controller.transform;
+		looper.musicPlayer = Prefab("musicPlayer", typeof(AudioSource));
+		looper.musicLoop = new AudioClip("loop", 8);
+		return looper;
 	}
 
 	public static void Press(string button)

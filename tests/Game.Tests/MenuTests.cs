@@ -56,13 +56,7 @@ public class MenuTests
 		camObject.transform.position = new Vector3(0, 0, -20);
 		m.cam = (Camera)camObject.camera;
 		new GameObject("Tools", typeof(Tools));
-		GameObject transition = new GameObject("Transition");
-		new GameObject("Panel").transform.parent = transition.transform;
-		GameObject transCam = new GameObject("Transition Camera", typeof(Camera));
-		transCam.transform.parent = transition.transform;
-		GameObject dummy = new GameObject("Dummy Loader", typeof(MeshRenderer));
-		dummy.transform.parent = transCam.transform;
-		((Transition)transition.AddComponent(typeof(Transition))).dummyLoader = dummy;
+		Program.BuildTransition();
 
 		GameObject gui = new GameObject("GUI Camera", typeof(Camera));
 		m.content = (MenuContent)gui.AddComponent(typeof(MenuContent));

@@ -11,12 +11,7 @@ public class MusicTests
 	{
 		return new Levels.Game(() =>
 		{
-			new GameObject("Microphone");
-			GameObject sc = new GameObject("soundController", typeof(AudioMixer));
-			((Metronom)sc.AddComponent(typeof(Metronom))).bpm = 120;
-			MusicLooperWii looper = Levels.Add<MusicLooperWii>("musicLooper", Vector3.zero);
-			looper.transform.parent = sc.transform;
-			looper.musicPlayer = Levels.Prefab("musicPlayer", typeof(AudioSource));
+			MusicLooperWii looper = Levels.SoundRig();
 			looper.musicLoop = loopA;
 			looper.secondaryMusicLoop = loopB;
 			looper.pauseMusik = pause;
@@ -43,11 +38,6 @@ public class MusicTests
 	internal static AudioSource Sound(string clip)
 	{
 		return (AudioSource)System.Array.Find(Object.FindObjectsOfType(typeof(AudioSource)), s => ((AudioSource)s).clip != null && ((AudioSource)s).clip.name == clip);
-	}
-
-	internal static void Enter(Component trigger, Component other)
-	{
-		trigger.SendMessage("OnTriggerEnter", other.collider, SendMessageOptions.DontRequireReceiver);
 	}
 
 	[Fact]
@@ -107,9 +97,9 @@ public class MusicTests
 		MusicLooperWii looper = (MusicLooperWii)Object.FindObjectOfType(typeof(MusicLooperWii));
 		Levels.Seconds(0.5f);
 
-		Enter(trigger, GameObject.Find("Ground").transform);
+		Levels.Enter(trigger, GameObject.Find("Ground").transform);
 		Assert.Equal(0, looper.tempLoopArea);
-		Enter(trigger, game.max);
+		Levels.Enter(trigger, game.max);
 		Assert.Equal(1, looper.tempLoopArea);
 		Levels.Until(() => metronome.measure == 1);
 		Assert.Same(loopB, looper.musicLoop);
@@ -140,7 +130,7 @@ public class MusicTests
 		Assert.True(Sound("mid21").isPlaying);
 		Assert.Equal(0, Sound("mid21").volume);
 
-		Enter(trigger, game.max);
+		Levels.Enter(trigger, game.max);
 		Levels.Until(() => metronome.measure == 1);
 		Assert.Equal(0, layers.loopArea);
 		Levels.Until(() => layers.loopArea == 1 && metronome.beatSub8Counter == 1);

@@ -3,15 +3,6 @@ using Xunit;
 
 public class SaveRulesTests
 {
-	// The next run of the game: a new engine over the same save file.
-	static SaveHandler Restart()
-	{
-		string file = PlayerPrefs.FilePath;
-		Engine.Reset();
-		PlayerPrefs.FilePath = file;
-		return Levels.StartSave();
-	}
-
 	[Fact]
 	public void ASlowerReplayKeepsTheBestTimeAndMedalButRaisesPickupsAndAddsSecrets()
 	{
@@ -20,7 +11,7 @@ public class SaveRulesTests
 		save.SaveGame(3, 80, 5, new int[0]);
 		save.SaveGame(3, 200, 9, new int[] { 4 });
 
-		save = Restart();
+		save = Levels.Restart();
 		LevelData level = save.GetLevelData(3);
 		Assert.Equal(80, level.bestTime);
 		Assert.True(level.speedRun);
@@ -42,7 +33,7 @@ public class SaveRulesTests
 			save.SaveGame(level, Consts.fastTimeOnLevels[level - 1], Consts.pickUpsOnLevels[level - 1], secrets);
 		}
 
-		save = Restart();
+		save = Levels.Restart();
 		Assert.Equal(100, save.GetTotalPercentage());
 		Assert.Equal(save.GetTotalMaxSecrets(), save.GetTotalSecrets());
 		Assert.Equal(15, save.GetTotalSpeedRuns());
@@ -58,7 +49,7 @@ public class SaveRulesTests
 		save.SaveGame(4, 300, 12, new int[] { 2 });
 
 		save.DeleteSlot(1);
-		save = Restart();
+		save = Levels.Restart();
 
 		Assert.True(save.IsSlotEmpty(1));
 		Assert.Equal(2, save.activeSlot);

@@ -3,15 +3,6 @@ using Xunit;
 
 public class SaveTests
 {
-	// The next run of the game: a new engine over the same save file.
-	static SaveHandler Restart()
-	{
-		string file = PlayerPrefs.FilePath;
-		Engine.Reset();
-		PlayerPrefs.FilePath = file;
-		return Levels.StartSave();
-	}
-
 	[Fact]
 	public void LevelResultsAreSavedMergedAndReadBack()
 	{
@@ -24,7 +15,7 @@ public class SaveTests
 		save.SaveGame(1, 50, 8, new int[] { 2, 3 });
 		save.SaveGame(2, 300, 5, new int[0]);
 
-		save = Restart();
+		save = Levels.Restart();
 		Assert.Equal(1, save.activeSlot);
 		Assert.False(save.IsSlotEmpty(1));
 		LevelData level1 = save.GetLevelData(1);
@@ -43,7 +34,7 @@ public class SaveTests
 		Assert.Equal("0h 07m", save.GetTotalTime());
 
 		save.DeleteSlot(1);
-		save = Restart();
+		save = Levels.Restart();
 		Assert.True(save.IsSlotEmpty(1));
 		Assert.Equal(0, save.GetTotalPickups());
 	}

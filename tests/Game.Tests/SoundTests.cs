@@ -72,7 +72,7 @@ public class SoundTests
 		Assert.Equal(7, steps);
 
 		NextEighth(metronome);
-		MusicTests.Enter(trigger, game.max);
+		Levels.Enter(trigger, game.max);
 		Levels.Frames(3);
 		Assert.Empty(OneShots());
 		NextEighth(metronome);
@@ -82,11 +82,11 @@ public class SoundTests
 		Assert.Equal(1 - dist / 250, GameObject.Find("One shot audio").audio.volume, 3);
 
 		Levels.Seconds(1);
-		MusicTests.Enter(trigger, game.max);
+		Levels.Enter(trigger, game.max);
 		Levels.Seconds(0.5f);
 		Assert.Empty(OneShots());
 		trigger.SendMessage("HandleMaxDeath");
-		MusicTests.Enter(trigger, game.max);
+		Levels.Enter(trigger, game.max);
 		Levels.Seconds(0.3f);
 		Assert.Equal(new[] { "bang" }, OneShots());
 		Assert.Empty(Engine.errors);
@@ -165,16 +165,16 @@ public class SoundTests
 		((ObjectAttributes)ground.AddComponent(typeof(ObjectAttributes))).walkSound = Clip("scrape");
 		System.Func<float, Collision> hit = v => new Collision { collider = ground.collider, relativeVelocity = new Vector3(0, v, 0), contacts = new[] { new ContactPoint() } };
 		crate.SendMessage("OnCollisionEnter", hit(5));
-		MusicTests.Enter(water[0], Body<BoxCollider>("Pebble", new Vector3(0, -5, 0)));
-		MusicTests.Enter(rocks, Body<BoxCollider>("Rock", new Vector3(10, 0, 0)));
+		Levels.Enter(water[0], Body<BoxCollider>("Pebble", new Vector3(0, -5, 0)));
+		Levels.Enter(rocks, Body<BoxCollider>("Rock", new Vector3(10, 0, 0)));
 		NextEighth(metronome);
 		Levels.Frames(1);
 		Assert.Empty(OneShots());
 
 		crate.SendMessage("OnCollisionEnter", hit(20));
-		MusicTests.Enter(water[1], Body<BoxCollider>("Stone", new Vector3(0, -20, 0)));
-		MusicTests.Enter(water[2], Body<BoxCollider>("Anvil", new Vector3(0, -60, 0)));
-		MusicTests.Enter(rocks, Body<BoxCollider>("Rock", new Vector3(30, 0, 0)));
+		Levels.Enter(water[1], Body<BoxCollider>("Stone", new Vector3(0, -20, 0)));
+		Levels.Enter(water[2], Body<BoxCollider>("Anvil", new Vector3(0, -60, 0)));
+		Levels.Enter(rocks, Body<BoxCollider>("Rock", new Vector3(30, 0, 0)));
 		NextEighth(metronome);
 		Levels.Frames(1);
 		Assert.Equal(new[] { "boom", "hard", "scrape", "soft", "thud" }, OneShots());
