@@ -12,7 +12,7 @@ namespace UnityEngine
 	/// </summary>
 	public static class Engine
 	{
-		public const float frameTime = 1f / 60f;
+		const float frameTime = 1f / 60f;
 
 		static readonly List<string> levelNames = new List<string>();
 		static readonly List<Action> levelBuilders = new List<Action>();

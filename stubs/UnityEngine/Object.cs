@@ -677,11 +677,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static bool HasMethod(Component c, string name)
-		{
-			return Methods(c.GetType(), name).Length > 0;
-		}
-
 		// Calls a method by name with no or one parameter; true when the component has it.
 		internal static bool Call(Component c, string name, object value, bool passValue)
 		{

@@ -238,7 +238,6 @@ static class Levels
 				handler.fadeToBlack = (AlphaTween)black.GetComponent(typeof(AlphaTween));
 				handler.ingameMenu = Prefab("Ingame Menu", typeof(IngameMenu));
 				handler.maxPrefab = Engine.Prefab(() => Build(new GameObject("Max", typeof(Max))));
-				handler.maxCamera = null;
 			});
 		}
 
