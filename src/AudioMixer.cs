@@ -8,7 +8,7 @@ public class AudioMixer : MonoBehaviour
 {
 	public static AudioMixer instance;
 
-	public float musicLevel = 1f;
+	private float musicLevel = 1f;
 	public bool noMusic = false;
 	private bool fadeStarted = false;
 
