@@ -59,6 +59,25 @@ public class ErasingRulesTests
 	}
 
 	[Fact]
+	public void ErasingABranchMergedByTouchingKeepsTheBarAndItsInk()
+	{
+		Levels.NewSession();
+		Levels.Game game = new Levels.Game();
+		game.Begin();
+		// A bar, then a stroke that starts on its middle and goes up: one drawing of two parts.
+		Levels.Stroke(0, new Vector3(-20, 30, 0), new Vector3(0, 30, 0), new Vector3(20, 30, 0));
+		Levels.Stroke(0, new Vector3(0, 30, 0), new Vector3(0, 36, 0), new Vector3(0, 42, 0));
+		Drawing both = Assert.Single(Levels.Drawings());
+		Assert.Equal(2, both.GetComponentsInChildren(typeof(DrawingPart)).Length);
+
+		Erase(new Vector3(0, 39, 0));
+		Drawing bar = Assert.Single(Levels.Drawings());
+		Assert.Equal(40, bar.inkAmount, 3);
+		Assert.Equal(40, game.pen.inkUsed, 3);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void FourQuickScrubsWipeEveryDrawingAndSlowOnesDoNot()
 	{
 		Levels.NewSession();
