@@ -275,10 +275,6 @@ public class MonsterSounds : MonoBehaviour
 	//Boom.
 	public void OnExplode()
 	{
-		// Only on the first frame in DEAD, as TheMonster may be seen in it on two frames.
-		if(prevState == monster.state)
-			return;
-		
 		deathSoundHolder.Stop ();
 		
 		GameObject g = new GameObject ("monsterexplode");

@@ -1,9 +1,11 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// The boss. It waits until Max comes near, then walks toward him. A drawing that hits it hard
-/// stuns it for a while and costs it one of its hits; when they run out it dies. BURBING,
-/// VACUM_DRAWING and SPAWN_ATTACK are states MonsterSounds knows but this script never enters.
+/// stuns it for a while and costs it one of its hits; when they run out it dies. While walking
+/// it attacks on a timer, in turn: it sucks in the drawings in its reach, shoots at Max and
+/// summons an enemy, each for attackTime, then walks on.
 /// </summary>
 public class TheMonster : MonoBehaviour
 {
@@ -38,9 +40,19 @@ public class TheMonster : MonoBehaviour
 	public float stunTime = 2;
 	public float dyingTime = 3;
 	public GameObject deathExplosion;
+	public float attackInterval = 5;
+	public float attackTime = 2;
+	public float suckReach = 40;
+	public float shotSpeed = 30;
+	public float spawnDistance = 10;
+	public GameObject inkToVacuumer;
+	public GameObject shot;
+	public GameObject spawn;
 	
 	private int hits;
 	private float stateStartTime;
+	private States[] attacks = { States.VACUM_DRAWING, States.BURBING, States.SPAWN_ATTACK };
+	private int nextAttack;
 	
 	void Update()
 	{
@@ -62,6 +74,21 @@ public class TheMonster : MonoBehaviour
 				if (dx > 0) dir = 1;
 				if (dx < 0) dir = -1;
 				transform.position += new Vector3(dir * speed * Time.deltaTime, 0, 0);
+				if (Time.time - stateStartTime > attackInterval)
+				{
+					Attack(max);
+				}
+			break;
+			
+			case States.VACUM_DRAWING:
+			case States.BURBING:
+			case States.SPAWN_ATTACK:
+				if (Time.time - stateStartTime > attackTime)
+				{
+					Pen pen = GameHandler.instance.penScript;
+					if (pen.state == Pen.PenStates.Suck) pen.state = Pen.PenStates.Inactive;
+					SetState(States.WALKING);
+				}
 			break;
 			
 			case States.STUNNED:
@@ -71,18 +98,52 @@ public class TheMonster : MonoBehaviour
 				}
 			break;
 			
-			case States.DYING:
-				if (Time.time - stateStartTime > dyingTime)
-				{
-					SetState(States.DEAD);
-					if (deathExplosion != null) Instantiate(deathExplosion, transform.position, transform.rotation);
-				}
-			break;
-			
 			case States.DEAD:
-				// Kept one frame in DEAD, so MonsterSounds sees it and plays the explosion.
+				// DEAD is entered in LateUpdate, so every Update of the next frame, MonsterSounds'
+				// among them, sees it once before the boss is gone.
 				Destroy(gameObject);
 			break;
+		}
+	}
+	
+	void LateUpdate()
+	{
+		if (state == States.DYING && Time.time - stateStartTime > dyingTime)
+		{
+			SetState(States.DEAD);
+			if (deathExplosion != null) Instantiate(deathExplosion, transform.position, transform.rotation);
+		}
+	}
+	
+	private void Attack(GameObject max)
+	{
+		SetState(attacks[nextAttack]);
+		nextAttack = (nextAttack + 1) % attacks.Length;
+		
+		if (state == States.VACUM_DRAWING)
+		{
+			// The segment colliders in reach tell which drawings are sucked in; their ink is lost.
+			Collider[] segments = Physics.OverlapSphere(transform.position, suckReach, 1 << LayerMask.NameToLayer("DrawingColliders"));
+			ArrayList sucked = new ArrayList();
+			for (int i = 0; i < segments.Length; i++)
+			{
+				Drawing drawing = (Drawing) Tools.GetComponentInParents(segments[i].transform, typeof(Drawing));
+				if (drawing == null || sucked.Contains(drawing)) continue;
+				sucked.Add(drawing);
+				GameObject ink = (GameObject) Instantiate(inkToVacuumer, segments[i].transform.position, Quaternion.identity);
+				((InkToVacuumer) ink.GetComponent(typeof(InkToVacuumer))).monster = gameObject;
+				drawing.Delete(false);
+			}
+			GameHandler.instance.penScript.state = Pen.PenStates.Suck;
+		}
+		else if (state == States.BURBING)
+		{
+			GameObject s = (GameObject) Instantiate(shot, transform.position, Quaternion.identity);
+			s.rigidbody.velocity = (max.transform.position - transform.position).normalized * shotSpeed;
+		}
+		else
+		{
+			Instantiate(spawn, transform.position + new Vector3(dir * spawnDistance, 0, 0), Quaternion.identity);
 		}
 	}
 	

@@ -15,6 +15,11 @@ public class BossTests
 		return monster.GetComponentInChildren(typeof(MeshRenderer)).renderer.material.GetTextureScale("_MainTex");
 	}
 
+	static GameObject Clone(string name)
+	{
+		return GameObject.Find(name + "(Clone)");
+	}
+
 	[Fact]
 	public void TheMonstersStatesDriveItsSoundsMusicAndFacing()
 	{
@@ -29,6 +34,14 @@ public class BossTests
 			monster.wakeDistance = 30;
 			monster.dyingTime = 1;
 			monster.hitsToKill = 2;
+			monster.attackInterval = 1;
+			monster.attackTime = 1;
+			monster.inkToVacuumer = Levels.Prefab("Ink To Vacuumer", typeof(LineRenderer), typeof(TimedTrail), typeof(InkToVacuumer));
+			monster.shot = Levels.Prefab("Shot", typeof(Rigidbody));
+			monster.spawn = Levels.Prefab("Evil Gobo");
+			GameObject pen = GameObject.Find("Pen");
+			pen.AddComponent(typeof(AudioSource));
+			((PenDrawingSound)pen.AddComponent(typeof(PenDrawingSound))).suck = new AudioClip("suck", 1);
 			sounds = (MonsterSounds)monster.gameObject.AddComponent(typeof(MonsterSounds));
 			foreach (FieldInfo f in typeof(MonsterSounds).GetFields())
 			{
@@ -40,6 +53,9 @@ public class BossTests
 			new GameObject("Pause Sprite", typeof(MeshRenderer), typeof(ChangePauseDirMonster)).transform.parent = monster.transform;
 		});
 		game.Begin();
+		AudioSource suck = GameObject.Find("suckSound").audio;
+		GimmickTests.Draw(new Vector3(20, 30, 0), new Vector3(40, 30, 0));
+		float inkUsed = game.pen.inkUsed;
 		Levels.Frames(2);
 		Assert.Equal(TheMonster.States.IDLE, monster.state);
 		Assert.True(Playing(sounds, sounds.idleSound));
@@ -51,6 +67,38 @@ public class BossTests
 		Assert.Equal(new Vector2(1, 1), Facing(monster));
 		Assert.True(Playing(sounds, sounds.startLaughSound));
 		Assert.Same(sounds.normalMusic, looper.tempMusicLoop);
+
+		// The attacks in turn: the drawing is sucked in and its ink flies to the boss, a shot
+		// flies at Max, an enemy appears beside the boss.
+		Levels.Until(() => monster.state == TheMonster.States.VACUM_DRAWING, 90);
+		Levels.Frames(1);
+		Assert.Empty(Levels.Drawings());
+		Assert.Equal(inkUsed, game.pen.inkUsed, 3);
+		Assert.Equal(Pen.PenStates.Suck, game.pen.state);
+		Assert.True(suck.isPlaying);
+		Assert.True(Playing(sounds, sounds.suckingSound));
+		GameObject ink = Clone("Ink To Vacuumer");
+		Assert.Same(monster.gameObject, ((InkToVacuumer)ink.GetComponent(typeof(InkToVacuumer))).monster);
+		Vector3 inkAt = ink.transform.position;
+		Levels.Until(() => { if (ink) inkAt = ink.transform.position; return !ink; }, 90);
+		Assert.True(Vector3.Distance(inkAt, monster.transform.position) < 5);
+
+		Levels.Until(() => monster.state == TheMonster.States.BURBING, 90);
+		Levels.Frames(1);
+		Assert.Equal(Pen.PenStates.Inactive, game.pen.state);
+		Assert.False(suck.isPlaying);
+		Assert.True(Playing(sounds, sounds.shootSound));
+		Assert.Equal((game.max.transform.position - monster.transform.position).normalized * monster.shotSpeed, Clone("Shot").rigidbody.velocity);
+
+		Levels.Until(() => monster.state == TheMonster.States.WALKING, 90);
+		Levels.Frames(1);
+		Assert.True(Playing(sounds, sounds.shootSoundStop));
+		Levels.Until(() => monster.state == TheMonster.States.SPAWN_ATTACK, 90);
+		Levels.Frames(1);
+		Assert.True(Playing(sounds, sounds.summonSound));
+		Assert.Equal(monster.transform.position.x + monster.dir * monster.spawnDistance, Clone("Evil Gobo").transform.position.x, 1);
+		Levels.Until(() => monster.state == TheMonster.States.WALKING, 90);
+		monster.attackInterval = 100;
 
 		Collision hit = new Collision { collider = GimmickTests.Draw(new Vector3(50, 30, 0), new Vector3(70, 30, 0)) };
 		hit.relativeVelocity = new Vector3(0, -50, 0);
