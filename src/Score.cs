@@ -17,7 +17,7 @@ public class Score : MonoBehaviour
 	/// <summary>
 	/// Checkpoints in level order, visited one after another by the checkpoint cheat.
 	/// </summary>
-	public Transform[] checkPoints = new Transform[0];
+	public CheckPoint[] checkPoints = new CheckPoint[0];
 	
 	/// <summary>
 	/// Seconds between the HUD's count steps.
@@ -66,11 +66,10 @@ public class Score : MonoBehaviour
 	{
 		if (nextCheckPoint >= checkPoints.Length) return;
 		
-		Vector3 checkPointPos = checkPoints[nextCheckPoint].position;
+		CheckPoint checkPoint = checkPoints[nextCheckPoint];
 		nextCheckPoint++;
 		
-		GameHandler.instance.max.transform.position = checkPointPos;
-		GameHandler.instance.spawnPoint = checkPointPos;
-		GameHandler.instance.penScript.CheckPointReached();
+		GameHandler.instance.max.transform.position = checkPoint.transform.position;
+		checkPoint.Reach();
 	}
 }

@@ -70,10 +70,9 @@ public class HubTests
 	{
 		Levels.NewSession();
 		Levels.Game game = new Levels.Game();
-		Transform first = new GameObject("Checkpoint 1").transform;
-		first.position = new Vector3(50, 3, 0);
-		Transform second = new GameObject("Checkpoint 2").transform;
-		second.position = new Vector3(100, 3, 0);
+		CheckPoint first = Levels.Add<CheckPoint>("Checkpoint 1", new Vector3(50, 3, 0));
+		CheckPoint second = Levels.Add<CheckPoint>("Checkpoint 2", new Vector3(100, 3, 0));
+		first.inkEffect = second.inkEffect = Levels.Prefab("Checkpoint Ink");
 		game.handler.score.checkPoints = new[] { first, second };
 
 		Input.Type(CheatCodeChecker.nextCheckpointCheatCode);
@@ -86,8 +85,8 @@ public class HubTests
 		Levels.Frames(1);
 		Input.Type("ard");
 		Levels.Frames(1);
-		Assert.Equal(first.position, game.max.transform.position);
-		Assert.Equal(first.position, game.handler.spawnPoint);
+		Assert.Equal(first.transform.position, game.max.transform.position);
+		Assert.Equal(first.transform.position, game.handler.spawnPoint);
 		Assert.True(SettingsHandler.IsCheatCodeEntered());
 
 		for (int i = 0; i < 2; i++)
@@ -95,7 +94,7 @@ public class HubTests
 			Input.Type(CheatCodeChecker.nextCheckpointCheatCode);
 			Levels.Frames(1);
 		}
-		Assert.Equal(second.position, game.max.transform.position);
+		Assert.Equal(second.transform.position, game.max.transform.position);
 		Assert.Empty(Engine.errors);
 	}
 }

@@ -5,14 +5,18 @@ public class InkTests
 {
 	static InkPowerUp pickup;
 	static MonsterStealingInkScript monster;
+	static CheckPoint checkPoint;
 
-	// A level with a pickup and the monster's theft zone, and what extra adds.
+	// A level with a pickup, a checkpoint and the monster's theft zone, and what extra adds.
 	static Levels.Game Level(System.Action extra = null)
 	{
 		return new Levels.Game(() =>
 		{
 			pickup = Levels.Add<InkPowerUp>("Pickup", new Vector3(20, 3, 0));
+			checkPoint = Levels.Add<CheckPoint>("Checkpoint", new Vector3(40, 3, 0));
+			checkPoint.inkEffect = Levels.Prefab("Checkpoint Ink", typeof(ParticleEmitter), typeof(InkGoFromPenToCheckPoint));
 			monster = Levels.Add<MonsterStealingInkScript>("Monster", new Vector3(60, 3, 0));
+			monster.inkEffect = Levels.Prefab("Stolen Ink", typeof(LineRenderer), typeof(TimedTrail), typeof(InkToStealingVacuumer));
 			if (extra != null)
 				extra();
 		});
@@ -55,28 +59,43 @@ public class InkTests
 		// The theft wipes the drawings without refund and leaves only the ink picked up since
 		// the last checkpoint.
 		Levels.Enter(monster);
+		GameObject stolen = GameObject.Find("Stolen Ink(Clone)");
+		Assert.NotNull(stolen);
 		Levels.Seconds(1.5f);
 		Assert.Empty(Object.FindObjectsOfType(typeof(Drawing)));
 		Assert.Equal(80, game.pen.inkUsed, 3);
+		Assert.False(stolen);
 		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
-	public void ACheckpointEmptiesTheTheftAndFullInkOrFullMarkerRefill()
+	public void ACheckpointMovesTheRespawnAndLimitsTheTheftAndFullInkOrFullMarkerRefill()
 	{
 		Levels.NewSession();
-		Levels.Game game = Level();
-		game.handler.score.checkPoints = new[] { monster.transform };
+		InkPowerUp later = null;
+		Levels.Game game = Level(() => later = Levels.Add<InkPowerUp>("Pickup", new Vector3(50, 3, 0)));
 		game.Begin();
+		Levels.Stroke(0, new Vector3(-30, 30, 0), new Vector3(-10, 30, 0), new Vector3(10, 30, 0), new Vector3(30, 30, 0));
 		Levels.Enter(pickup);
 		Levels.Seconds(1.5f);
 
-		Input.Type(CheatCodeChecker.nextCheckpointCheatCode);
-		Levels.Frames(1);
-		Assert.Equal(monster.transform.position, game.max.transform.position);
+		// Passed once: the respawn point moves there and ink flies from the pen to its mark.
+		Levels.Enter(checkPoint);
+		Levels.Enter(checkPoint);
+		Assert.Equal(checkPoint.transform.position, game.handler.spawnPoint);
+		Assert.True(game.handler.checkPointMade);
+		ParticleEmitter ink = (ParticleEmitter)Assert.Single(Object.FindObjectsOfType(typeof(ParticleEmitter)));
+		Levels.Until(() => !ink.emit, 200);
+		game.max.SendMessage("MakeNewMax");
+		Assert.Equal(checkPoint.transform.position, game.handler.max.transform.position);
+
+		// The theft takes only the ink picked up after the checkpoint.
+		Levels.Enter(later);
+		Levels.Seconds(1.5f);
+		Assert.Equal(40, game.pen.inkUsed, 3);
 		Levels.Enter(monster);
 		Levels.Seconds(1.5f);
-		Assert.Equal(100, game.pen.inkUsed, 3);
+		Assert.Equal(90, game.pen.inkUsed, 3);
 
 		// The code's keys may come over several frames.
 		string code = CheatCodeChecker.fullInkCheatCode;
