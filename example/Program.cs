@@ -17,13 +17,14 @@ public static class Program
 		Console.WriteLine("Menu loaded after " + Time.realtimeSinceStartup.ToString("0.0") + " s");
 	}
 
-	/// <summary>Build order: the start scene, the menu, levels 1 to 15, then the loader.</summary>
+	/// <summary>Build order: the start scene, the menu, levels 1 to 15, the outro, then the loader.</summary>
 	public static void RegisterLevels()
 	{
 		Engine.RegisterLevel("start", BuildStartScene);
 		Engine.RegisterLevel("menu", null);
 		for (int level = 1; level <= 15; level++)
 			Engine.RegisterLevel("level" + level, null);
+		Engine.RegisterLevel("OutroPc", null);
 		Engine.RegisterLevel("loader", null);
 	}
 

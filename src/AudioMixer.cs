@@ -29,6 +29,7 @@ public class AudioMixer : MonoBehaviour
 		set
 		{
 			musicLevel = value;
+			fadeStarted = false;
 		}
 	}
 
@@ -51,8 +52,8 @@ public class AudioMixer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The faded level, which stays at the fade's end value once it is over; MusicLvl until a
-	/// fade has run.
+	/// The faded level, which stays at the fade's end value once it is over; MusicLvl when no
+	/// fade has run since it was last set.
 	/// </summary>
 	public float getVolume ()
 	{

@@ -137,6 +137,7 @@ public class Max : MonoBehaviour
 			joint.xMotion = ConfigurableJointMotion.Locked;
 			joint.connectedBody = hit.rigidbody;
 			grabJoint = joint;
+			sounds.grab = true;
 		}
 
 	}

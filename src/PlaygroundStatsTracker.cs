@@ -39,7 +39,7 @@ public class PlaygroundStatsTracker : MonoBehaviour
 			return;
 		
 		// tracking highes
-		if(this.max.transform.position.y > this.maxHeight)
+		if(GameHandler.instance.max.transform.position.y > this.maxHeight)
 			this.maxHeight = GameHandler.instance.max.transform.position.y;
 		
 		// track max vertical
@@ -58,7 +58,7 @@ public class PlaygroundStatsTracker : MonoBehaviour
 				this.jumpWidth = Mathf.Abs(this.jumpStartPos.x - GameHandler.instance.max.transform.position.x);
 			
 			// Only height above the takeoff point counts; dropping below it adds nothing.
-			if(this.max.transform.position.y - this.jumpStartPos.y > this.jumpHeight)
+			if(GameHandler.instance.max.transform.position.y - this.jumpStartPos.y > this.jumpHeight)
 				this.jumpHeight = GameHandler.instance.max.transform.position.y - this.jumpStartPos.y;
 		}
 		 

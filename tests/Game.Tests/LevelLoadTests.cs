@@ -70,6 +70,18 @@ public class LevelLoadTests
 		Assert.Same(games[1].handler, GameHandler.instance);
 		Assert.False(transition.dummyLoader.transform.parent.camera.enabled);
 		Assert.Empty(Engine.errors);
+
+		// In the example's build order the level after the last one, which Continue loads, is the
+		// outro that EndLevelFeedback names, not the loader.
+		Levels.NewSession();
+		Program.RegisterLevels();
+		Application.LoadLevel("level15");
+		Levels.Frames(1);
+		int next = Application.loadedLevel + 1;
+		Application.LoadLevel("OutroPc");
+		Levels.Frames(1);
+		Assert.Equal(next, Application.loadedLevel);
+		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]

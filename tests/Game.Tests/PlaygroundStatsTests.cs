@@ -35,6 +35,16 @@ public class PlaygroundStatsTests
 		Assert.Equal(game.max.jumpSpeed, stats.maxVerticalSpeed);
 		Assert.Equal(game.max.runSpeed, stats.maxHorizontalSpeed);
 		Assert.InRange(stats.maxHangtime, 0.09f, 0.11f);
+
+		// After a death the new Max is the one tracked.
+		game.max.SendMessage("OnDeath");
+		Levels.Until(() => game.handler.max != game.max.gameObject && !game.handler.lockControls && !game.handler.freezeMode);
+		Input.SetButton("Jump", true);
+		Levels.Frames(2);
+		Input.SetButton("Jump", false);
+		Carry(game.handler.maxScript, new Vector3(0, 3.5f, 0), new Vector3(0, 20, 0), new Vector3(0, 3, 0));
+		Assert.Equal(20, stats.maxHeight);
+		Assert.Equal(16.5f, stats.highestJump);
 		Assert.Empty(Engine.errors);
 	}
 }

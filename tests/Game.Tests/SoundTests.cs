@@ -50,6 +50,7 @@ public class SoundTests
 			trigger = Levels.Add<SoundTrigger>("Sound Trigger", new Vector3(50, 0, 0));
 			trigger.TriggerObject = "Max";
 			trigger.sound = Clip("bang", 0.5f);
+			((MaxSounds)Object.FindObjectOfType(typeof(MaxSounds))).maxHangSound = Clip("hang");
 		});
 		Metronom metronome = MusicTests.Start(game);
 		GameObject ground = GameObject.Find("Ground");
@@ -89,6 +90,15 @@ public class SoundTests
 		Levels.Enter(trigger, game.max);
 		Levels.Seconds(0.3f);
 		Assert.Equal(new[] { "bang" }, OneShots());
+
+		// Taking hold of a body sounds on the next eighth.
+		Levels.Box("Crate", new Vector3(3, 3, 0), new Vector3(2, 2, 2)).gameObject.AddComponent(typeof(Rigidbody));
+		Input.SetButton("Push/Pull", true);
+		Levels.Frames(2);
+		Assert.False(MusicTests.Sound("hang").isPlaying);
+		NextEighth(metronome);
+		Levels.Frames(1);
+		Assert.True(MusicTests.Sound("hang").isPlaying);
 		Assert.Empty(Engine.errors);
 	}
 
@@ -205,6 +215,11 @@ public class SoundTests
 		Assert.False(MusicTests.Sound("up").isPlaying);
 		Assert.True(MusicTests.Sound("landHard").isPlaying);
 		Assert.Equal(1, MusicTests.Active().volume, 3);
+
+		// A level set after the fade, as the mute key sets it, is the one played.
+		AudioMixer.Instance.MusicLvl = 0;
+		Levels.Frames(1);
+		Assert.Equal(0, MusicTests.Active().volume);
 		Assert.Empty(Engine.errors);
 	}
 
