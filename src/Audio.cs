@@ -68,7 +68,8 @@ public class Audio : MonoBehaviour
 			Vector2 pA = new Vector2(transform.position.x, transform.position.y);
 			Vector2 pB = new Vector2(GameHandler.instance.audioListener.transform.position.x, GameHandler.instance.audioListener.transform.position.y);
 			float dist = Vector2.Distance(pA, pB);
-			// Linear falloff as in WaitForMetronome: 50 units away with soundDist 200 gives 0.75.
+			// Linear falloff as in WaitForMetronome, but never below 0: 50 units away with soundDist
+			// 200 gives 0.75.
 			vol = Mathf.Clamp((dist / soundDist * -1) + 1, 0, 1) * volume;
 		}
 		

@@ -9,8 +9,8 @@ public class CameraScroller : MonoBehaviour
 	public Transform target;
 	
 	/// <summary>
-	/// How fast the camera closes the gap: the share of the distance covered per second of game
-	/// time.
+	/// How fast the camera closes the gap: each frame covers smoothing times the frame's game time
+	/// as a share of the distance.
 	/// </summary>
 	public float smoothing = 5f;
 	

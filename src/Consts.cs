@@ -141,8 +141,8 @@ public class Consts
 		"Meny"
 	};
 
-	// The popup texts below this one are wrapped at 45 characters; this one is not, so it fits
-	// on one line.
+	// EndLevelFeedback wraps the four congratulations texts below at 45 characters; this one and
+	// the next two are shown as they are, so they fit on one line.
 	public static string[] achievementsNotSavedWhileCheating =
 	{
 		"Results are not saved while cheating",

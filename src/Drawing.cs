@@ -20,7 +20,7 @@ public class Drawing : MonoBehaviour
 
 		if (deleteEffect != null)
 		{
-			Instantiate(deleteEffect, Center(), Quaternion.identity);
+			Instantiate(deleteEffect, Center(this), Quaternion.identity);
 		}
 
 		if (replenish)
@@ -45,17 +45,17 @@ public class Drawing : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The drawing's object stays at the origin with its points in local space, so the middle of
-	/// its segment colliders is where it is seen; a stroke still being drawn has none yet.
+	/// A drawing's or part's points are in its object's local space, so the middle of its segment
+	/// colliders is where it is seen; a stroke still being drawn has none yet.
 	/// </summary>
-	private Vector3 Center ()
+	public static Vector3 Center (Component drawing)
 	{
 
-		Component[] colliders = GetComponentsInChildren(typeof(Collider));
+		Component[] colliders = drawing.GetComponentsInChildren(typeof(Collider));
 
 		if (colliders.Length == 0)
 		{
-			return transform.position;
+			return drawing.transform.position;
 		}
 
 		Vector3 sum = Vector3.zero;

@@ -39,25 +39,9 @@ public class DrawingPart : MonoBehaviour
 	public void SpawnInkParticles ()
 	{
 
-		Component[] colliders = GetComponentsInChildren(typeof(Collider));
-		Vector3 pos = transform.position;
-
-		if (colliders.Length > 0)
-		{
-			// Segment positions are the stroke's points; their middle is where the part is seen.
-			pos = Vector3.zero;
-
-			for (int i = 0; i < colliders.Length; i++)
-			{
-				pos += colliders[i].transform.position;
-			}
-
-			pos /= colliders.Length;
-		}
-
 		if (deleteEffect != null)
 		{
-			Instantiate(deleteEffect, pos, Quaternion.identity);
+			Instantiate(deleteEffect, Drawing.Center(this), Quaternion.identity);
 		}
 
 	}

@@ -4,9 +4,7 @@ namespace UnityEngine
 {
 	public enum AudioVelocityUpdateMode
 	{
-		Auto,
-		Fixed,
-		Dynamic
+		Fixed
 	}
 
 	public class AudioClip : Object
@@ -75,15 +73,6 @@ namespace UnityEngine
 		// Nothing is heard, and a one-shot leaves the source's own clip and time alone.
 		public void PlayOneShot(AudioClip clip)
 		{
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-		}
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
-		{
-			PlayClipAtPoint(clip, position, 1);
 		}
 
 		// A one-shot object at the point that removes itself when the clip has ended.

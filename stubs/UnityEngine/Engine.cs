@@ -228,14 +228,9 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor,
-		OSXPlayer,
-		WindowsPlayer,
 		OSXWebPlayer,
-		OSXDashboardPlayer,
 		WindowsWebPlayer,
 		WiiPlayer,
-		WindowsEditor,
 		LinuxPlayer
 	}
 
@@ -319,19 +314,7 @@ namespace UnityEngine
 			Console.Error.WriteLine("Error: " + message);
 		}
 
-		public static void DrawRay(Vector3 start, Vector3 dir)
-		{
-		}
-
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-		{
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end)
-		{
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end, Color color)
 		{
 		}
 	}

@@ -6,16 +6,7 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None,
-		Backspace,
-		Tab,
-		Return,
-		Escape,
-		Space,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow, DownArrow, RightArrow, LeftArrow,
-		LeftShift, RightShift, LeftControl, RightControl
+		M
 	}
 
 	public static class Input
@@ -184,18 +175,8 @@ namespace UnityEngine
 			return Clicked(position);
 		}
 
-		public static bool Button(Rect position, string text, GUIStyle style)
-		{
-			return Clicked(position);
-		}
-
 		public static void DrawTexture(Rect position, Texture image)
 		{
-		}
-
-		public static string TextField(Rect position, string text)
-		{
-			return text;
 		}
 
 		public static string TextField(Rect position, string text, GUIStyle style)

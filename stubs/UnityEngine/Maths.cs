@@ -12,7 +12,6 @@ namespace UnityEngine
 		public const float Rad2Deg = 180f / PI;
 
 		public static float Abs(float f) { return System.Math.Abs(f); }
-		public static int Abs(int i) { return System.Math.Abs(i); }
 		public static float Sin(float f) { return (float)System.Math.Sin(f); }
 		public static float Cos(float f) { return (float)System.Math.Cos(f); }
 		public static float Tan(float f) { return (float)System.Math.Tan(f); }
@@ -23,18 +22,9 @@ namespace UnityEngine
 		public static float Round(float f) { return (float)System.Math.Round(f); }
 		// 0 counts as positive.
 		public static float Min(float a, float b) { return a < b ? a : b; }
-		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static int Max(int a, int b) { return a > b ? a : b; }
 
 		public static float Clamp(float value, float min, float max)
-		{
-			if (value < min) return min;
-			if (value > max) return max;
-			return value;
-		}
-
-		public static int Clamp(int value, int min, int max)
 		{
 			if (value < min) return min;
 			if (value > max) return max;
@@ -60,35 +50,14 @@ namespace UnityEngine
 
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 
-		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return (float)System.Math.Sqrt(x * x + y * y); } }
-
-		public Vector2 normalized
-		{
-			get
-			{
-				float m = magnitude;
-				return m > 1e-5f ? this / m : zero;
-			}
-		}
 
 		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
-		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-		public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 1e-10f; }
-		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
 
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-
-		// Equals is exact (== is approximate), so that it agrees with GetHashCode.
-		public override bool Equals(object other) { return other is Vector2 v && x.Equals(v.x) && y.Equals(v.y); }
-		public override int GetHashCode() { return System.HashCode.Combine(x, y); }
 
 		public override string ToString()
 		{
@@ -283,10 +252,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Wrap360(ex), Wrap360(ey), Wrap360(ez));
 			}
-			set
-			{
-				this = Euler(value);
-			}
 		}
 
 		static float Wrap360(double radians)
@@ -429,22 +394,6 @@ namespace UnityEngine
 			Vector3 t = 2f * Vector3.Cross(u, v);
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
-
-		// Equal when they rotate alike (q and -q are the same rotation).
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f || Dot(a, b) < -0.999999f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
-		public override bool Equals(object other)
-		{
-			return other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
-		}
-
-		public override int GetHashCode() { return System.HashCode.Combine(x, y, z, w); }
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-		}
 	}
 
 	public struct Color
@@ -477,11 +426,6 @@ namespace UnityEngine
 			t = Mathf.Clamp01(t);
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
 	}
 
 	public struct Rect
@@ -504,13 +448,6 @@ namespace UnityEngine
 		{
 			return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
 		}
-
-		public bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-		}
 	}
 
 	// An axis-aligned box.
@@ -525,9 +462,8 @@ namespace UnityEngine
 			m_extents = size * 0.5f;
 		}
 
-		public Vector3 center { get { return m_center; } set { m_center = value; } }
-		public Vector3 extents { get { return m_extents; } set { m_extents = value; } }
-		public Vector3 size { get { return m_extents * 2f; } set { m_extents = value * 0.5f; } }
+		public Vector3 center { get { return m_center; } }
+		public Vector3 extents { get { return m_extents; } }
 		public Vector3 min { get { return m_center - m_extents; } }
 		public Vector3 max { get { return m_center + m_extents; } }
 
@@ -547,11 +483,6 @@ namespace UnityEngine
 			Encapsulate(bounds.min);
 			Encapsulate(bounds.max);
 		}
-
-		public override string ToString()
-		{
-			return "Center: " + m_center + ", Extents: " + m_extents;
-		}
 	}
 
 	public struct Ray
@@ -566,32 +497,20 @@ namespace UnityEngine
 			m_direction = direction.normalized;
 		}
 
-		public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
-		public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
-
-		public override string ToString()
-		{
-			return "Origin: " + m_origin + ", Dir: " + m_direction;
-		}
+		public Vector3 origin { get { return m_origin; } }
+		public Vector3 direction { get { return m_direction; } }
 	}
 
 	public struct Resolution
 	{
 		public int width;
 		public int height;
-
-		public override string ToString()
-		{
-			return width + " x " + height;
-		}
 	}
 
 	// A set of layers, one bit per layer number.
 	public struct LayerMask
 	{
 		int m_mask;
-
-		public int value { get { return m_mask; } set { m_mask = value; } }
 
 		public static implicit operator int(LayerMask mask) { return mask.m_mask; }
 		public static implicit operator LayerMask(int mask) { return new LayerMask { m_mask = mask }; }
@@ -645,15 +564,12 @@ namespace UnityEngine
 	// Random numbers from one generator with a settable seed, so that runs are repeatable.
 	public static class Random
 	{
-		static int currentSeed;
 		static System.Random generator = new System.Random(0);
 
 		public static int seed
 		{
-			get { return currentSeed; }
 			set
 			{
-				currentSeed = value;
 				generator = new System.Random(value);
 			}
 		}

@@ -166,10 +166,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, true)
 		{
 		}
@@ -273,11 +269,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T GetComponent<T>() where T : Component
-		{
-			return (T)GetComponent(typeof(T));
-		}
-
 		public Component[] GetComponents(Type type)
 		{
 			List<Component> result = new List<Component>();
@@ -372,20 +363,16 @@ namespace UnityEngine
 
 		public string tag
 		{
-			get { return owner.tag; }
 			set { owner.tag = value; }
 		}
 
 		// The old engine's alias for the object's active flag.
 		public bool active
 		{
-			get { return owner.active; }
 			set { owner.active = value; }
 		}
 
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
-		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
 		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
 		public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
 		public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type); }
@@ -522,16 +509,6 @@ namespace UnityEngine
 			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-
 		public Vector3 TransformPoint(Vector3 point)
 		{
 			return position + rotation * Vector3.Scale(lossyScale, point);
@@ -567,11 +544,6 @@ namespace UnityEngine
 					return child;
 			}
 			return null;
-		}
-
-		public Transform Find(string name)
-		{
-			return FindChild(name);
 		}
 	}
 

@@ -19,11 +19,6 @@ namespace UnityEngine
 		{
 			get { return collider != null ? collider.attachedRigidbody : null; }
 		}
-
-		public Transform transform
-		{
-			get { return collider != null ? collider.transform : null; }
-		}
 	}
 
 	public struct ContactPoint
@@ -340,21 +335,17 @@ namespace UnityEngine
 	public enum JointDriveMode
 	{
 		None,
-		Position,
-		Velocity,
-		PositionAndVelocity
+		Velocity
 	}
 
 	public enum ConfigurableJointMotion
 	{
 		Locked,
-		Limited,
 		Free
 	}
 
 	public enum JointProjectionMode
 	{
-		None,
 		PositionAndRotation
 	}
 
@@ -388,8 +379,6 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~(1 << 2);
-
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
 		static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
@@ -442,58 +431,14 @@ namespace UnityEngine
 			return found;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
-		{
-			return Cast(origin, direction, out hitInfo, distance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)
-		{
-			return Cast(origin, direction, out hitInfo, distance, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask)
-		{
-			RaycastHit hit;
-			return Cast(origin, direction, out hit, distance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance)
-		{
-			RaycastHit hit;
-			return Cast(origin, direction, out hit, distance, DefaultRaycastLayers);
-		}
-
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			return Cast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-		{
-			return Cast(ray.origin, ray.direction, out hitInfo, distance, DefaultRaycastLayers);
-		}
-
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
 		{
 			return Cast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
-		}
-
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)
-		{
-			return Linecast(start, end, out hitInfo, DefaultRaycastLayers);
-		}
-
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask)
-		{
-			RaycastHit hit;
-			return Linecast(start, end, out hit, layerMask);
-		}
-
-		public static bool Linecast(Vector3 start, Vector3 end)
-		{
-			RaycastHit hit;
-			return Linecast(start, end, out hit, DefaultRaycastLayers);
 		}
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
@@ -507,19 +452,9 @@ namespace UnityEngine
 			return result.ToArray();
 		}
 
-		public static Collider[] OverlapSphere(Vector3 position, float radius)
-		{
-			return OverlapSphere(position, radius, -1);
-		}
-
 		public static bool CheckSphere(Vector3 position, float radius, int layerMask)
 		{
 			return OverlapSphere(position, radius, layerMask).Length > 0;
-		}
-
-		public static bool CheckSphere(Vector3 position, float radius)
-		{
-			return CheckSphere(position, radius, DefaultRaycastLayers);
 		}
 	}
 }

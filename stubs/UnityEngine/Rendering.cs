@@ -70,7 +70,6 @@ namespace UnityEngine
 
 		public Material[] materials
 		{
-			get { return rendererMaterials; }
 			set { rendererMaterials = value; }
 		}
 
@@ -171,8 +170,6 @@ namespace UnityEngine
 
 	public struct Particle
 	{
-		public Vector3 position;
-		public Vector3 velocity;
 		public float energy;
 		public float size;
 		public Color color;
@@ -181,7 +178,6 @@ namespace UnityEngine
 	// Legacy particles as data: nothing is emitted or moved.
 	public class ParticleEmitter : Component
 	{
-		public bool enabled = true;
 		public bool emit = true;
 		public float minSize;
 		public float maxSize;
