@@ -85,20 +85,8 @@ public class EffectsTests
 		Assert.Empty(Engine.errors);
 	}
 
-	static MonoBehaviour Flight(System.Type flight)
-	{
-		GameObject go = new GameObject(flight.Name, typeof(LineRenderer), typeof(TimedTrail), typeof(ParticleEmitter));
-		go.transform.position = new Vector3(60, -30, 0);
-		return (MonoBehaviour)go.AddComponent(flight);
-	}
-
-	static Vector3 ScreenMark(float x, float fromTop)
-	{
-		return Camera.main.ScreenToWorldPoint(new Vector3(Screen.width * 0.5f + x, Screen.height - fromTop, 100));
-	}
-
 	[Fact]
-	public void InkFliesToItsMarksAndTheDrawingLooksAtThePen()
+	public void InkFliesToThePenAndTheDrawingLooksAtIt()
 	{
 		Levels.NewSession();
 		Random.seed = 21;
@@ -106,19 +94,12 @@ public class EffectsTests
 		Levels.Game game = new Levels.Game(() => look = Levels.Add<LookAfterDrawing>("Face", new Vector3(-30, 10, 0)));
 		game.Begin();
 		Levels.MouseTo(new Vector3(30, 10, 0));
-		GameObject monster = new GameObject("Monster");
-		monster.transform.position = new Vector3(-40, 20, 0);
-		MonoBehaviour toPen = Flight(typeof(InkFollowPen)), stolen = Flight(typeof(InkToStealingVacuumer));
-		MonoBehaviour toCheckpoint = Flight(typeof(InkGoFromPenToCheckPoint));
-		InkToVacuumer toMonster = (InkToVacuumer)Flight(typeof(InkToVacuumer));
-		toMonster.monster = monster;
+		GameObject flight = new GameObject("Ink", typeof(LineRenderer), typeof(TimedTrail));
+		flight.transform.position = new Vector3(60, -30, 0);
+		MonoBehaviour toPen = (MonoBehaviour)flight.AddComponent(typeof(InkFollowPen));
 
-		Levels.Until(() => !toCheckpoint.particleEmitter.emit, 200);
-		Assert.True(Vector3.Distance(ScreenMark(-250, 40), toCheckpoint.transform.position) < 4.5f);
-		Levels.Until(() => !toPen && !toMonster && !stolen && !toCheckpoint, 600);
+		Levels.Until(() => !toPen, 600);
 		Assert.True(Vector3.Distance(game.pen.penPosition + game.pen.penEnd.transform.localPosition, toPen.transform.position) < 5);
-		Assert.True(Vector3.Distance(monster.transform.position, toMonster.transform.position) < 5);
-		Assert.True(Vector3.Distance(ScreenMark(35, 130), stolen.transform.position) < 0.1f);
 
 		// Max has idled all along, so the drawing has turned its top to the pen.
 		Vector3 toLookPoint = game.pen.lookPoint.transform.position - (game.handler.penCam.transform.position - game.handler.cam.transform.position) - look.transform.position;

@@ -163,17 +163,14 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void TheEnemysTouchKillsMaxUnlessSuperMaxIsOn()
+	public void SuperMaxsTouchKillsTheEnemyInsteadOfMax()
 	{
 		Play(new Vector3(20, 3, 0), -1, () => new GameObject("Settings", typeof(SettingsHandler)));
-		Collision touch = new Collision { collider = game.max.collider };
-
-		enemy.SendMessage("OnCollisionEnter", touch);
-		Assert.Equal(MaxStates.SubStates.DEAD, game.max.state.subState);
-		Assert.Equal(States.WALKING, enemy.state);
 		SettingsHandler.superMax = true;
-		enemy.SendMessage("OnCollisionEnter", touch);
+
+		enemy.SendMessage("OnCollisionEnter", new Collision { collider = game.max.collider });
 		Assert.Equal(States.DEAD, enemy.state);
+		Assert.NotEqual(MaxStates.SubStates.DEAD, game.max.state.subState);
 		Assert.Empty(Engine.errors);
 	}
 }

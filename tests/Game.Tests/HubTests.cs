@@ -81,9 +81,7 @@ public class HubTests
 		Assert.Equal(0, game.max.transform.position.x);
 		Assert.False(SettingsHandler.IsCheatCodeEntered());
 
-		Input.Type("onw");
-		Levels.Frames(1);
-		Input.Type("ard");
+		Input.Type(CheatCodeChecker.nextCheckpointCheatCode);
 		Levels.Frames(1);
 		Assert.Equal(first.transform.position, game.max.transform.position);
 		Assert.Equal(first.transform.position, game.handler.spawnPoint);

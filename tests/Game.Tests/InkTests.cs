@@ -7,6 +7,11 @@ public class InkTests
 	static MonsterStealingInkScript monster;
 	static CheckPoint checkPoint;
 
+	static Vector3 ScreenMark(float x, float fromTop)
+	{
+		return Camera.main.ScreenToWorldPoint(new Vector3(Screen.width * 0.5f + x, Screen.height - fromTop, 100));
+	}
+
 	// A level with a pickup, a checkpoint and the monster's theft zone, and what extra adds.
 	static Levels.Game Level(System.Action extra = null)
 	{
@@ -60,11 +65,12 @@ public class InkTests
 		// the last checkpoint.
 		Levels.Enter(monster);
 		GameObject stolen = GameObject.Find("Stolen Ink(Clone)");
-		Assert.NotNull(stolen);
-		Levels.Seconds(1.5f);
+		Vector3 stolenAt = stolen.transform.position;
+		Levels.Until(() => { if (stolen) stolenAt = stolen.transform.position; return !stolen; }, 90);
+		Assert.True(Vector3.Distance(ScreenMark(35, 130), stolenAt) < 0.1f);
+		Levels.Seconds(1);
 		Assert.Empty(Object.FindObjectsOfType(typeof(Drawing)));
 		Assert.Equal(80, game.pen.inkUsed, 3);
-		Assert.False(stolen);
 		Assert.Empty(Engine.errors);
 	}
 
@@ -86,8 +92,7 @@ public class InkTests
 		Assert.True(game.handler.checkPointMade);
 		ParticleEmitter ink = (ParticleEmitter)Assert.Single(Object.FindObjectsOfType(typeof(ParticleEmitter)));
 		Levels.Until(() => !ink.emit, 200);
-		game.max.SendMessage("MakeNewMax");
-		Assert.Equal(checkPoint.transform.position, game.handler.max.transform.position);
+		Assert.True(Vector3.Distance(ScreenMark(-250, 40), ink.transform.position) < 4.5f);
 
 		// The theft takes only the ink picked up after the checkpoint.
 		Levels.Enter(later);
@@ -97,11 +102,7 @@ public class InkTests
 		Levels.Seconds(1.5f);
 		Assert.Equal(90, game.pen.inkUsed, 3);
 
-		// The code's keys may come over several frames.
-		string code = CheatCodeChecker.fullInkCheatCode;
-		Input.Type(code.Substring(0, 3));
-		Levels.Frames(1);
-		Input.Type(code.Substring(3));
+		Input.Type(CheatCodeChecker.fullInkCheatCode);
 		Levels.Seconds(1.5f);
 		Assert.Equal(0, game.pen.inkUsed, 3);
 

@@ -173,14 +173,11 @@ static class Levels
 		public GameHandler handler;
 		public Pen pen;
 		public Max max;
-		public GameObject drawingPrefab;
-		public GameObject level;
 
 		public Game(Action extra = null)
 		{
 			Load(() =>
 			{
-				level = new GameObject("Level");
 				Box("Ground", new Vector3(0, -1, 0), new Vector3(400, 2, 20));
 
 				max = Add<Max>("Max", new Vector3(0, 3, 0));
@@ -218,8 +215,7 @@ static class Levels
 				pen.penEnd.transform.parent = pen.transform;
 				pen.lookPoint = pen.penEnd;
 				pen.combineCircle = Prefab("Combine Circle", typeof(MeshRenderer));
-				drawingPrefab = Prefab("Drawing", typeof(Rigidbody));
-				pen.drawingPrefab = drawingPrefab;
+				pen.drawingPrefab = Prefab("Drawing", typeof(Rigidbody));
 
 				new GameObject("Hints", typeof(Hints));
 				new GameObject("Tools", typeof(Tools));

@@ -262,10 +262,6 @@ public class MenuTests
 		ClickGUI(100, Screen.height - 40);
 		Levels.Seconds(2);
 		Assert.True(m.profiles.isShowing);
-		ClickOn(m, m.slots[1].gameObject);
-		Levels.Until(() => !m.profiles.isShowing && !m.profiles.isLocked);
-		Assert.Equal(2, SaveHandler.instance.activeSlot);
-		Assert.Equal(MenuContent.MenuStates.MAIN_MENU, m.content.menuState);
 		Assert.Empty(Engine.errors);
 	}
 

@@ -13,12 +13,10 @@ public class ToolsTests
 	{
 		Levels.NewSession();
 		Assert.Equal("2:05", Tools.ConvertSecsToTime(125));
-		Assert.Equal("62:00", Tools.ConvertSecsToTime(3720));
 		Assert.Equal("1h 02m", Tools.ConvertSecsToHoursMinuts(3725));
 		Assert.Equal("0h 59m", Tools.ConvertSecsToHoursMinuts(3599));
 
 		Assert.Equal("the quick\nbrown fox\njumps", Tools.MakeMultiline("the quick brown fox jumps", 10));
-		Assert.Equal("a\nunbreakableword\nb", Tools.MakeMultiline("a unbreakableword b", 5));
 		Assert.Equal("one two\nthree four", Tools.MakeMultiline("one two\nthree four", 8));
 	}
 

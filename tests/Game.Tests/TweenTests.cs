@@ -79,6 +79,35 @@ public class TweenTests
 	}
 
 	[Fact]
+	public void TheProgressbarFadesInFillsAndFadesOutTwoSecondsLater()
+	{
+		Levels.NewSession();
+		Progressbar bar = null;
+		Levels.Load(() =>
+		{
+			new GameObject("Tools", typeof(Tools));
+			bar = Levels.Add<Progressbar>("Progress", Vector3.zero);
+			bar.gameObject.AddComponent(typeof(MeshRenderer));
+			foreach (string part in new[] { "Fill", "Frame" })
+				new GameObject(part, typeof(MeshRenderer)).transform.parent = bar.transform;
+		});
+		Levels.Frames(1);
+		Transform fill = bar.transform.GetChild(0);
+		Assert.Equal(0, fill.renderer.material.color.a);
+
+		bar.FadeIn();
+		bar.Fill(0.2f, 0.7f);
+		Levels.Frames(30);
+		Assert.Equal(1, fill.renderer.material.color.a, 3);
+		Levels.Frames(30);
+		Assert.Equal(0.7f, fill.localScale.x, 3);
+		Assert.Equal(4.8f + 9.6f * 0.7f, fill.localPosition.x, 3);
+		Levels.Seconds(2.5f);
+		Assert.Equal(0, bar.renderer.material.color.a, 3);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void TheHudCountsPickupsUpOneStepAtATime()
 	{
 		Levels.NewSession();

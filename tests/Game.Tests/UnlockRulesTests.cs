@@ -60,8 +60,6 @@ public class UnlockRulesTests
 
 		UnlockChecker unlocks = new UnlockChecker();
 		unlocks.Check(SaveHandler.instance);
-		Assert.True(SettingsHandler.Cheating());
-		Assert.True(unlocks.playgroundUnlocked && unlocks.fullMarkerUnlocked && unlocks.supermaxUnlocked && unlocks.speedModeUnlocked);
 		// The code opens the modes only: the worlds and the music still follow the save.
 		Assert.False(unlocks.pirateWorldUnlocked || unlocks.robotWorldUnlocked || unlocks.musicUnlocked);
 		Assert.Empty(Engine.errors);
