@@ -115,6 +115,7 @@ namespace UnityEngine
 
 			StartPending();
 			Broadcast("Update");
+			StartPending();
 			Broadcast("LateUpdate");
 			foreach (GameObject go in Scene.objects.ToArray())
 			{

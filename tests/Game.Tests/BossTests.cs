@@ -38,7 +38,12 @@ public class BossTests
 			monster.attackTime = 1;
 			monster.inkToVacuumer = Levels.Prefab("Ink To Vacuumer", typeof(LineRenderer), typeof(TimedTrail), typeof(InkToVacuumer));
 			monster.shot = Levels.Prefab("Shot", typeof(Rigidbody));
-			monster.spawn = Levels.Prefab("Evil Gobo");
+			monster.spawn = Engine.Prefab(() =>
+			{
+				GameObject enemy = new GameObject("Evil Gobo", typeof(Rigidbody), typeof(BoxCollider), typeof(ConfigurableJoint), typeof(Enemy));
+				new GameObject("Gobo Sprite", typeof(MeshRenderer), typeof(EvilGoboAnimation)).transform.parent = enemy.transform;
+				return enemy;
+			});
 			GameObject pen = GameObject.Find("Pen");
 			pen.AddComponent(typeof(AudioSource));
 			((PenDrawingSound)pen.AddComponent(typeof(PenDrawingSound))).suck = new AudioClip("suck", 1);
