@@ -12,7 +12,8 @@ public class DrawingPart : MonoBehaviour
 	public ArrayList mousetrail = new ArrayList();
 
 	/// <summary>
-	/// Two world points per segment collider, the tips of its caps, so the trail is read in pairs.
+	/// Two world points per segment collider, one radius past the tips of its caps, so the trail is
+	/// read in pairs.
 	/// </summary>
 	public void MakeColliderPoints ()
 	{
@@ -26,9 +27,10 @@ public class DrawingPart : MonoBehaviour
 			CapsuleCollider cc = (CapsuleCollider) capsules[i];
 			Transform t = cc.transform;
 
-			// The capsule lies along its local x axis (direction 0). Pen moves a stroke's first and
-			// last segment one radius in, so the cap tips are where the stroke really reaches.
-			float halfLength = cc.height * 0.5f;
+			// The capsule lies along its local x axis (direction 0). The points reach one radius
+			// past the cap tips, so a stroke that starts anywhere on another stroke's ink crosses
+			// its middle line.
+			float halfLength = cc.height * 0.5f + cc.radius;
 
 			mousetrail.Add(t.position + t.rotation * (cc.center - new Vector3(halfLength, 0, 0)));
 			mousetrail.Add(t.position + t.rotation * (cc.center + new Vector3(halfLength, 0, 0)));

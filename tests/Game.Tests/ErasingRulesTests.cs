@@ -64,13 +64,14 @@ public class ErasingRulesTests
 		Levels.NewSession();
 		Levels.Game game = new Levels.Game();
 		game.Begin();
-		// A bar, then a stroke that starts on its middle and goes up: one drawing of two parts.
+		// A bar, then a stroke that starts on its ink off its middle line and goes up: one drawing
+		// of two parts.
 		Levels.Stroke(0, new Vector3(-20, 30, 0), new Vector3(0, 30, 0), new Vector3(20, 30, 0));
-		Levels.Stroke(0, new Vector3(0, 30, 0), new Vector3(0, 36, 0), new Vector3(0, 42, 0));
+		Levels.Stroke(0, new Vector3(-5, 30.4f, 0), new Vector3(-3, 36, 0), new Vector3(-5, 42, 0));
 		Drawing both = Assert.Single(Levels.Drawings());
 		Assert.Equal(2, both.GetComponentsInChildren(typeof(DrawingPart)).Length);
 
-		Erase(new Vector3(0, 39, 0));
+		Erase(new Vector3(-4, 39, 0));
 		Drawing bar = Assert.Single(Levels.Drawings());
 		Assert.Equal(40, bar.inkAmount, 3);
 		Assert.Equal(40, game.pen.inkUsed, 3);
