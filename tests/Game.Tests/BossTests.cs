@@ -38,12 +38,7 @@ public class BossTests
 			monster.attackTime = 1;
 			monster.inkToVacuumer = Levels.Prefab("Ink To Vacuumer", typeof(LineRenderer), typeof(TimedTrail), typeof(InkToVacuumer));
 			monster.shot = Levels.Prefab("Shot", typeof(Rigidbody));
-			monster.spawn = Engine.Prefab(() =>
-			{
-				GameObject enemy = new GameObject("Evil Gobo", typeof(Rigidbody), typeof(BoxCollider), typeof(ConfigurableJoint), typeof(Enemy));
-				new GameObject("Gobo Sprite", typeof(MeshRenderer), typeof(EvilGoboAnimation)).transform.parent = enemy.transform;
-				return enemy;
-			});
+			monster.spawn = Engine.Prefab(() => DeathTests.Enemy().gameObject);
 			GameObject pen = GameObject.Find("Pen");
 			pen.AddComponent(typeof(AudioSource));
 			((PenDrawingSound)pen.AddComponent(typeof(PenDrawingSound))).suck = new AudioClip("suck", 1);
@@ -101,7 +96,7 @@ public class BossTests
 		Levels.Until(() => monster.state == TheMonster.States.SPAWN_ATTACK, 90);
 		Levels.Frames(1);
 		Assert.True(Playing(sounds, sounds.summonSound));
-		Assert.Equal(monster.transform.position.x + monster.dir * monster.spawnDistance, Clone("Evil Gobo").transform.position.x, 1);
+		Assert.Equal(monster.transform.position.x + monster.dir * monster.spawnDistance, Clone("Enemy").transform.position.x, 1);
 		Levels.Until(() => monster.state == TheMonster.States.WALKING, 90);
 		monster.attackInterval = 100;
 

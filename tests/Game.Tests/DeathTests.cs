@@ -4,7 +4,7 @@ using Xunit;
 public class DeathTests
 {
 	// An enemy on the ground at x 40, on the enemies' layer, as a level holds it.
-	static Enemy Enemy()
+	internal static Enemy Enemy()
 	{
 		Enemy enemy = Levels.Add<Enemy>("Enemy", new Vector3(40, 3, 0));
 		enemy.gameObject.layer = LayerMask.NameToLayer("Enemies");
