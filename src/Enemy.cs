@@ -311,6 +311,8 @@ public class Enemy : MonoBehaviour
 			}
 			break;			
 		}
+		// jointDrive is a copy of the joint's drive, so the mode set above takes effect only here.
+		moveJoint.xDrive = jointDrive;
 	}
 
 	bool LiftDrawing ()

@@ -64,12 +64,12 @@ public class Mole : MonoBehaviour {
 	}
 
 	public void DeactivateMe() {
+		// Only a mole that is up and not hit counts as a miss, once per wake-up; not the one in Awake.
+		if(imActive && !imHit)
+			script.MoleMissed();
 		if(imActive)
 			moleSpeed = -30;
 		imActive = false;
-		// Any deactivation that is not a hit counts as a miss, including the one in Awake.
-		if(!imHit)
-			script.MoleMissed();
 		if(transform.position.y > startPosition + 4)
 			transform.position = new Vector3(transform.position.x,startPosition + 4,0);
 	}

@@ -219,12 +219,12 @@ public class Pen : MonoBehaviour
     private void HandleEndGame()
     {
         renderer.enabled = false;
-        if(workingDrawing != null)
+        if(drawState == DrawStates.Drawing)
         {
             // A stroke that is still being drawn when the game ends has its ink refunded before
-            // its Drawing is destroyed.
+            // its object is destroyed; finished drawings stay as they are.
             ReplenishInk(workingInk, true);
-            Destroy(workingDrawing);
+            Destroy(workingGo);
         }
         drawState = DrawStates.Idle;
         hidePen = true;
@@ -507,7 +507,7 @@ public class Pen : MonoBehaviour
                     {
                         ForceDrawingTroughPosition(lastPenPosition);
                         StopDrawing();
-                        
+                        break;
                     }
                     
                     // If the obstacle is closer than the minimum draw distance, Update returns
@@ -1062,7 +1062,7 @@ public class Pen : MonoBehaviour
                         GameObject subDrawing = colliders[j].attachedRigidbody.gameObject;
                 
                         //If they have a remove rigidbody child component they should be inverted                                           
-                        if(subDrawing.GetComponentInChildren(typeof(RemoveRigidbody)) != null)
+                        if(subDrawing.GetComponentInChildren(typeof(RemoveRigidbody)) != null && subDrawing.transform.parent != null)
                         {
                             subDrawing = subDrawing.transform.parent.gameObject;
                             Drawing d = null;
@@ -1103,9 +1103,11 @@ public class Pen : MonoBehaviour
             //Collide with ALL the drawings along the whole trail - array keeps unique values
             while(Physics.Linecast(start, end, out hit, layerDrawingColliders))
             {
+                // The linecast would hit a collider without a rigidbody again and again, so the
+                // search along this segment ends there.
                 if(hit.rigidbody == null)
                 {
-                    continue;
+                    break;
                 }
                 
                 if(hit.rigidbody.gameObject != workingGo)

@@ -38,9 +38,10 @@ public class SpaceInvaderCannon : MonoBehaviour {
 			audioScript.PlaySound();
 			audioScript.looping = true;
 			shootCol =col.gameObject;
-			shootObject = col.transform.parent.gameObject;
+			// The drawing's body: a merged drawing's segments sit on parts under its root.
+			shootObject = col.attachedRigidbody.gameObject;
 			// Fires after two seconds; shootObject and shootCol keep the last drawing that
-			// entered, so a newer one replaces the pending target.
+			// entered, so a newer one replaces the pending target and is launched once.
 			Tools.Invoke("Shoot",2,this.gameObject);
 		}
 	}
@@ -72,6 +73,8 @@ public class SpaceInvaderCannon : MonoBehaviour {
 			float fym = Mathf.Abs((shootObject.rigidbody.mass * 0.8f)-shootForce);
 
 			shootObject.rigidbody.velocity = Vector3.up * fym;
+			// The Shoot of a later entry within the fuse finds nothing left to launch.
+			shootObject = null;
 		}
 	}
 }

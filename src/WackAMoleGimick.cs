@@ -40,8 +40,9 @@ public class WackAMoleGimick : MonoBehaviour {
 		Debug.Log("OnEnable activated");
 		if(hits < 4 && !spawned) {
 			Tools.Invoke("PopUp",1,this.gameObject);
-			// Resets a fixed four moles, so moleScript must hold at least four entries.
-			for(int x=0; x<4 ; x++) {
+			// Every mole goes down, so none is awake any more.
+			molesAwake = 0;
+			for(int x=0; x<numberOfMoles ; x++) {
 
 				if(moleScript[x] != null) {
 					moleScript[x].transform.position = new Vector3(moleScript[x].transform.position.x,moleScript[x].startPosition-4,0);
@@ -62,7 +63,8 @@ public class WackAMoleGimick : MonoBehaviour {
 			// ends.
 			do{ranMole = Random.Range(0,numberOfMoles);
 			}while(moleScript[ranMole] == null);
-				if(!moleScript[ranMole].imActive) {
+				// A mole still waiting out its last wake time does not wake, so it is not counted.
+				if(!moleScript[ranMole].imActive && !moleScript[ranMole].waitingForDeactivation) {
 					moleScript[ranMole].ActivateMe();
 					molesAwake++;
 				}
@@ -73,8 +75,9 @@ public class WackAMoleGimick : MonoBehaviour {
 			Tools.Invoke("PopUp",popupTime + ranFloat ,this.gameObject);
 	}
 	public void MoleHit() {
-		// sndClips is indexed by hits before incrementing, so it needs four clips for hits 0 to 3.
-		audio.clip = sndClips[hits];
+		// sndClips is indexed by hits before incrementing, so it needs four clips for hits 0 to 3;
+		// a mole hit after the reward replays the last clip.
+		audio.clip = sndClips[hits < sndClips.Length ? hits : sndClips.Length - 1];
 		audio.Play();
 		hits++;
 		molesAwake--;

@@ -110,6 +110,11 @@ public class DrawingRulesTests
 		Assert.Equal(merged.inkAmount * 6, merged.rigidbody.mass, 2);
 		Assert.Single(merged.GetComponentsInChildren(typeof(Rigidbody)));
 		Assert.All(merged.GetComponentsInChildren(typeof(CapsuleCollider)), s => Assert.Equal(LayerMask.NameToLayer("DrawingColliders"), s.gameObject.layer));
+
+		// Across a drawing collider that has no rigidbody, the stroke ends as a drawing of its own.
+		Levels.Box("Bodiless", new Vector3(30, 30, 0), new Vector3(4, 4, 20)).gameObject.layer = LayerMask.NameToLayer("DrawingColliders");
+		Levels.Stroke(0, new Vector3(30, 40, 0), new Vector3(30, 20, 0));
+		Assert.Equal(3, Levels.Drawings().Length);
 		Assert.Empty(Engine.errors);
 	}
 }

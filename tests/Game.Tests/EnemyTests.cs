@@ -97,6 +97,13 @@ public class EnemyTests
 		// Long after its hat time, an enemy that never puts on its hat still turns.
 		WalkFor(8);
 		Assert.InRange(enemy.transform.position.x, 36, 67);
+		// Walking drives the joint; off the ground its drive lets go.
+		ConfigurableJoint joint = (ConfigurableJoint)enemy.GetComponent(typeof(ConfigurableJoint));
+		Assert.Equal(JointDriveMode.Velocity, joint.xDrive.mode);
+		enemy.transform.position += new Vector3(0, 50, 0);
+		Levels.Frames(2);
+		Assert.Equal(States.IN_JUMP, enemy.state);
+		Assert.Equal(JointDriveMode.None, joint.xDrive.mode);
 		Assert.Empty(Engine.errors);
 	}
 

@@ -45,10 +45,10 @@ public class GimmickTests
 			gimmick = Levels.Add<WackAMoleGimick>("Whack A Mole", new Vector3(40, 0, 0));
 			Rewarding(gimmick);
 			gimmick.sndClips = Clips();
-			gimmick.numberOfMoles = 4;
+			gimmick.numberOfMoles = 5;
 			gimmick.popupTime = 1;
-			gimmick.moles = new GameObject[4];
-			for (int i = 0; i < 4; i++)
+			gimmick.moles = new GameObject[5];
+			for (int i = 0; i < 5; i++)
 			{
 				Mole mole = Levels.Add<Mole>("Mole", new Vector3(30 + 6 * i, 0, 0));
 				mole.myParent = gimmick.gameObject;
@@ -61,6 +61,20 @@ public class GimmickTests
 		Collider drawing = Draw();
 		Func<Mole> up = () => (Mole)Array.Find(Object.FindObjectsOfType(typeof(Mole)), m => ((Mole)m).imActive);
 
+		// One mole is up at a time: a soft touch on a mole that is down is no miss that lets a
+		// second one up; moles sent down by soft touches, or by switching the gimmick off and on,
+		// still let the next one up.
+		Levels.Until(() => up() != null);
+		((Mole)Array.Find(Object.FindObjectsOfType(typeof(Mole)), m => !((Mole)m).imActive)).SendMessage("OnTriggerEnter", drawing);
+		for (int i = 0; i < 90; i++, Levels.Frames(1))
+			Assert.True(Array.FindAll(Object.FindObjectsOfType(typeof(Mole)), m => ((Mole)m).imActive).Length <= 1);
+		for (int i = 0; i < 6; i++, Levels.Until(() => up() != null, 600))
+			up().SendMessage("OnTriggerEnter", drawing);
+		gimmick.gameObject.active = false;
+		Levels.Seconds(0.5f);
+		gimmick.gameObject.active = true;
+		Assert.Null(up());
+
 		// Momentum 120 * 10 is over the mole's force.
 		drawing.attachedRigidbody.velocity = new Vector3(0, -10, 0);
 		for (int hit = 1; hit <= 4; hit++)
@@ -69,8 +83,13 @@ public class GimmickTests
 			Levels.Until(() => up() != null);
 			up().SendMessage("OnTriggerEnter", drawing);
 			Levels.Frames(1);
-			Assert.Equal(4 - hit, Object.FindObjectsOfType(typeof(Mole)).Length);
+			Assert.Equal(5 - hit, Object.FindObjectsOfType(typeof(Mole)).Length);
 		}
+		// A mole left after the reward can still be hit.
+		Mole last = (Mole)Object.FindObjectOfType(typeof(Mole));
+		last.SendMessage("OnTriggerEnter", drawing);
+		Levels.Frames(1);
+		Assert.False(last);
 		Rewarded(gimmick.rewardPickup, new Vector3(40, 10, 0));
 	}
 
@@ -107,13 +126,19 @@ public class GimmickTests
 		});
 		game.Begin();
 
+		// A merged drawing: a second stroke crosses the first.
 		Collider shot = Draw();
+		Draw(new Vector3(-20, 40, 0), new Vector3(-20, 20, 0));
 		Rigidbody body = shot.attachedRigidbody;
 		cannon.SendMessage("OnTriggerEnter", shot);
-		Levels.Seconds(1.9f);
+		Levels.Seconds(1);
+		// Entering again within the fuse launches it once.
+		cannon.SendMessage("OnTriggerEnter", shot);
+		Levels.Seconds(0.9f);
 		Assert.Equal(0, body.velocity.y);
 		Levels.Seconds(0.2f);
 		Assert.Equal(new Vector3(0, 300 - body.mass * 0.8f, 0), body.velocity);
+		Levels.Seconds(1);
 		Assert.Equal(20, body.transform.position.y);
 		Assert.Same(shot.transform, game.handler.camScroller.target);
 
