@@ -91,8 +91,8 @@ public class CopyScreen : MonoBehaviour
 		if (GameHandler.instance == null) return;
 	
 		// Wait 0.05 s of real time after the fade starts before hiding the start camera and
-		// fading.
-		if ((time + 0.05f) < Time.realtimeSinceStartup)
+		// fading; once fading, FadeOut runs every frame.
+		if (fadeNum > 0 || (time + 0.05f) < Time.realtimeSinceStartup)
 		{
 			
 			StartFadeCam.enabled = false;

@@ -570,7 +570,8 @@ public class EndLevelFeedback : MonoBehaviour
 		// starts after a pause.
 		if(step == countUpStep)
 		{
-		    Invoke("ScoreCount", countDelayValue);
+			// While an achievement shows, CountAchievementDelay goes on with the count.
+			if(!showAchievement) Invoke("ScoreCount", countDelayValue);
 		}
 		else
 		{

@@ -58,8 +58,7 @@ public class GameHandler : MonoBehaviour
 		
 		cam = (Camera) gameObject.GetComponent(typeof(Camera));
 	
-		// Speed mode has not been applied yet here, so the first timeScale is the inspector value;
-		// ChangeToSpeedMode only changes timeSpeed.
+		// ChangeToSpeedMode below sets timeScale again with its own timeSpeed.
 		Time.timeScale = timeSpeed;
 		startTime = (int) Time.realtimeSinceStartup;
 		
@@ -200,6 +199,7 @@ public class GameHandler : MonoBehaviour
 	
 		SettingsHandler.speedMode = true;
 		timeSpeed = 1.65f;
+		Time.timeScale = timeSpeed;
 	
 	}
 	
@@ -236,8 +236,8 @@ public class GameHandler : MonoBehaviour
 		Transition.instance.dummyLoader.transform.parent.camera.enabled = false;
 		inGame = true;
 		
-		GameObject loadScr = (GameObject) GameObject.FindObjectOfType(typeof(LoadScreen));
-		Destroy(loadScr);
+		LoadScreen loadScr = (LoadScreen) GameObject.FindObjectOfType(typeof(LoadScreen));
+		if (loadScr != null) Destroy(loadScr.gameObject);
 		
 	}
 	

@@ -28,7 +28,7 @@ public class LoadHandler : MonoBehaviour
 		int i;
 		for (i = 0; i < this.loadScreenArray.Length; i++) 
 		{
-			int j = UnityEngine.Random.RandomRange(0, l.Count - 1);
+			int j = UnityEngine.Random.RandomRange(0, l.Count);
 			this.loadScreenArray[i] = (int)l[j];
 			l.RemoveAt(j);
 		}

@@ -127,8 +127,7 @@ public class Profiles : MonoBehaviour {
 		if (SaveHandler.instance != null && SaveHandler.instance.activeSlot != 0) {
 			menuContent.TurnOnGUI();
 		}
-		// This line reads SaveHandler.instance without the null check used above.
-		Debug.Log("SaveHandler.instance.activeSlot= "+SaveHandler.instance.activeSlot);
+		if (SaveHandler.instance != null) Debug.Log("SaveHandler.instance.activeSlot= "+SaveHandler.instance.activeSlot);
 	}
 	public void GotoProfiles() {
 		Debug.Log("GotoProfiles"); 

@@ -100,6 +100,7 @@ public class Progressbar : MonoBehaviour
 		this.transform.GetChild(1).renderer.material.color = new Color(1, 1, 1, 0);
 
 		this.count = 0;
+		this.fadeOut = false;
 		this.fadeIn = true;
 	}
 	
@@ -125,6 +126,7 @@ public class Progressbar : MonoBehaviour
 		this.transform.GetChild(1).renderer.material.color = new Color(1, 1, 1, 1);
 
 		this.count = 0;
+		this.fadeIn = false;
 		this.fadeOut = true;
 	}
 	

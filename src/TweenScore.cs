@@ -28,7 +28,11 @@ public class TweenScore : MonoBehaviour
 	{
 		// Equal bounds mean there is nothing to count. If fromInt starts above toInt, fromInt++
 		// never reaches toInt and the count never stops.
-		if(toInt - fromInt == 0) Destroy(this);
+		if(toInt - fromInt == 0)
+		{
+			Destroy(this);
+			return;
+		}
 		
 		if(firstRun) 
 		{

@@ -32,8 +32,7 @@ public class UnlockChecker
 			return;
 		}
 
-		// With no save, everything resets except the pirate and robot world flags, which keep
-		// their old values.
+		// With no save, everything resets.
 		if(save == null)
 		{
 			playgroundUnlocked = false;
@@ -41,6 +40,8 @@ public class UnlockChecker
 			supermaxUnlocked = false;
 			speedModeUnlocked = false;
 			musicUnlocked = false;
+			pirateWorldUnlocked = false;
+			robotWorldUnlocked = false;
 			return;
 		}
 		

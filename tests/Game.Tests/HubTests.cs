@@ -52,6 +52,7 @@ public class HubTests
 			pickup = Levels.Add<InkPowerUp>("Pickup", new Vector3(20, 3, 0));
 		});
 		GameHandler handler = game.handler;
+		Assert.Equal(1.65f, Time.timeScale);
 		Levels.Frames(1);
 
 		Assert.False(game.max);

@@ -106,5 +106,15 @@ public class LevelLoadTests
 		Assert.Null(GameHandler.instance);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Empty(Engine.errors);
+
+		// A menu that holds a load screen drops it once the transition has slid in.
+		Levels.NewSession();
+		Engine.RegisterLevel("start", null);
+		Levels.Game menu = new Levels.Game(() => new GameObject("Load Screen", typeof(LoadScreen)));
+		Program.BuildTransition();
+		Application.LoadLevel(1);
+		Levels.Until(() => menu.handler && menu.handler.inGame);
+		Assert.Null(GameObject.FindObjectOfType(typeof(LoadScreen)));
+		Assert.Empty(Engine.errors);
 	}
 }
