@@ -126,11 +126,11 @@ public class PositionTween : MonoBehaviour {
 				// This sends whenever messageTarget is set; sendMessageOnComplete is not checked
 				// here.
 				if (messageTarget != null) messageTarget.SendMessage (message, null, SendMessageOptions.DontRequireReceiver);
-				// Yoyo takes the end position as the new start and negates the offset, which only
-				// mirrors the path when targetPos is relative.
+				// Yoyo takes the end position as the new start and aims back at the old start: a
+				// relative offset is negated, an absolute target becomes the old start.
 				if (yoyo) {
 					startPos = target.position;
-					targetPos = -targetPos;
+					targetPos = targetPosInRelationToStartPos ? -targetPos : usedTargetPos - dVector;
 				}
 				if (loop) {
 					if (yoyo == false) target.position = startPos;

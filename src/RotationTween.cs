@@ -53,15 +53,13 @@ public class RotationTween : MonoBehaviour {
 		dVector = targetRot - startRot;
 		
 		curTime = 0;
-		// Quaternion.AxisAngle takes radians and Vector3.forward, while Update uses degrees and
-		// rotationAxis.
-		transform.localRotation = Quaternion.AxisAngle(Vector3.forward, startRot);
+		transform.localRotation = Quaternion.AngleAxis(startRot, rotationAxis);
 	}
 	
 	void Update() {
 		if (complete) return;
-		// Unlike the other tweens there is no return after finishing, so this frame still applies
-		// one eased value past duration.
+		// A finished tween that does not loop keeps the last rotation it applied, as the other
+		// tweens do; one that loops has started again and applies its start.
 		if (curTime > duration && !complete) {
 			complete = true;
 			
@@ -77,6 +75,7 @@ public class RotationTween : MonoBehaviour {
 			
 			// This one sends only when sendMessageOnComplete is set as well.
 			if (messageTarget != null && sendMessageOnComplete) messageTarget.SendMessage (message, null, SendMessageOptions.DontRequireReceiver);
+			if (!loop) return;
 		}
 		
 		if (tween == TweenMethod.BOUNCE_OUT) {

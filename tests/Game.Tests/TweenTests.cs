@@ -28,7 +28,7 @@ public class TweenTests
 	{
 		Levels.NewSession();
 		Receiver done = null, gone = null;
-		PositionTween mover = null;
+		PositionTween mover = null, swing = null;
 		RotationTween turner = null;
 		ScaleTween grower = null;
 		AlphaTween fader = null;
@@ -42,11 +42,16 @@ public class TweenTests
 			mover.targetPos = new Vector3(10, 5, 0);
 			mover.targetPosInRelationToStartPos = true;
 			mover.tween = PositionTween.TweenMethod.STRONG_OUT;
+			swing = Tween<PositionTween>("Swing", done);
+			swing.targetPos = new Vector3(4, 0, 0);
+			swing.duration = 10;
+			swing.yoyo = true;
 			turner = Tween<RotationTween>("Turner", done);
 			turner.playOnStart = true;
 			turner.targetRot = 90;
 			turner.rotationAxis = Vector3.forward;
 			turner.tween = RotationTween.TweenMethod.STRONG_OUT;
+			turner.yoyo = true;
 			grower = Tween<ScaleTween>("Grower", done);
 			grower.startScale = Vector3.one;
 			grower.targetScale = new Vector3(2, 3, 1);
@@ -70,11 +75,15 @@ public class TweenTests
 		Assert.Equal(90, turner.transform.rotation.eulerAngles.z, 1);
 		Assert.True(Vector3.Distance(new Vector3(2, 3, 1), grower.transform.localScale) < 0.01f);
 		Assert.Equal(0, fader.renderer.material.color.a);
-		Assert.Equal(5, done.calls);
+		Assert.Equal(6, done.calls);
 		Assert.Equal(0, gone.calls);
 		Assert.Empty(Object.FindObjectsOfType(typeof(DelayedCall)));
+		// Played again, the yoyo tween heads back to where it started.
+		Assert.True(Vector3.Distance(new Vector3(4, 0, 0), swing.transform.position) < 0.01f);
+		swing.StartTween();
 		Levels.Seconds(1);
 		Assert.Equal(12, ValueTween.Instance.getValue());
+		Assert.True(swing.transform.position.magnitude < 0.01f);
 		Assert.Empty(Engine.errors);
 	}
 
