@@ -275,6 +275,10 @@ public class MonsterSounds : MonoBehaviour
 	//Boom.
 	public void OnExplode()
 	{
+		// Only on the first frame in DEAD, like the other one-time sounds.
+		if(prevState == monster.state)
+			return;
+		
 		deathSoundHolder.Stop ();
 		
 		GameObject g = new GameObject ("monsterexplode");
@@ -334,17 +338,19 @@ public class MonsterSounds : MonoBehaviour
 	//Spiller suckSoundingen.
 	void OnSucking()
 	{
+		// The start clip plays once, then the sucking clip loops from the frame it has ended.
 		if(prevState != monster.state)
 		{
-			// The second Play call is skipped while the start clip is playing, so the source keeps
-			// the sucking clip but keeps playing the start sound until it is stopped.
 			suckSoundHolder.clip = suckingSoundStart;
+			suckSoundHolder.loop = false;
 			if(!suckSoundHolder.isPlaying)
 				suckSoundHolder.Play();
-			
+		}
+		else if(!suckSoundHolder.isPlaying)
+		{
 			suckSoundHolder.clip = suckingSound;
-			if(!suckSoundHolder.isPlaying)
-				suckSoundHolder.Play();
+			suckSoundHolder.loop = true;
+			suckSoundHolder.Play();
 		}
 	}
 }

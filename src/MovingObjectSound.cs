@@ -161,7 +161,8 @@ public class MovingObjectSound : MonoBehaviour
 			// silent.
 			if(hoverSound != null)
 			{
-				audio.clip = hoverSound;
+				if(audio.clip != hoverSound)
+					audio.clip = hoverSound;
 				if(!audio.isPlaying)
 					audioScript.play = true;
 			}

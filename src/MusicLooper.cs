@@ -52,6 +52,7 @@ public class MusicLooper : MonoBehaviour {
 		 pauseMusikPlayer.audio.clip = pauseMusik;
 		 pauseMusikPlayer.audio.volume = 0.0f;
 		 pauseMusikPlayer.audio.loop = true;
+		 pauseMusikPlayer.audio.Play();
 		
 		for (int i = 0; i < bas.Length; i++) {
 			goBas[i] = new GameObject("bas" + (i + 1).ToString());

@@ -92,6 +92,7 @@ public class MusicLooperWii : MonoBehaviour {
 		pauseMusikPlayer = (AudioSource)gameObject.AddComponent("AudioSource");
 		pauseMusikPlayer.clip = pauseMusik;
 		pauseMusikPlayer.loop = true;
+		pauseMusikPlayer.volume = 0;
 		pauseMusikPlayer.playOnAwake = false;
 		pauseMusikPlayer.rolloffFactor = 0;
 		
@@ -189,9 +190,8 @@ public class MusicLooperWii : MonoBehaviour {
 				isFrozen = false;
 			}
 			
-			// Reapplied every unfrozen frame, so it overrides FadePlayers' ramp on the active
-			// player.
-			if ( !isFrozen){
+			// Reapplied every unfrozen frame while time runs, once FadePlayers' ramp has ended.
+			if ( !isFrozen && Time.timeScale != 0 && fadeInNum == 0){
 				musicPlayers[activePlayer].audio.volume = musicLvl;
 			}
 		}

@@ -57,6 +57,7 @@ public class PenDrawingSound : MonoBehaviour {
 			if (!GameHandler.instance.inGame) {
 				GOdeleteSound.audio.Stop();
 				audio.Stop();
+				suckSound.audio.Stop();
 				return;
 			}
 		}

@@ -150,9 +150,7 @@ public class SoundScript : MonoBehaviour {
 			if (Mathf.Abs (gameObject.rigidbody.velocity.x) > 5 && GameHandler.instance.maxScript.grabJoint != null &&
                 ((Joint)GameHandler.instance.maxScript.grabJoint).connectedBody != null &&
 				((Joint)GameHandler.instance.maxScript.grabJoint).connectedBody.gameObject == gameObject) {
-				// This requires fallSound, not dragSound, so an object with only a drag sound
-				// never plays it.
-				if(fallSound != null && !aS.isPlaying) {
+				if(dragSound != null && !aS.isPlaying) {
 					aS.clip = dragSound;
 					aS.loop = true;
 					aS.Play();

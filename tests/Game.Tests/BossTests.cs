@@ -50,6 +50,8 @@ public class BossTests
 				else
 					f.SetValue(sounds, new[] { new AudioClip(f.Name, 1) });
 			}
+			// The sucking starts with a clip shorter than the attack, then loops.
+			sounds.suckingSoundStart.length = 0.5f;
 			new GameObject("Pause Sprite", typeof(MeshRenderer), typeof(ChangePauseDirMonster)).transform.parent = monster.transform;
 		});
 		game.Begin();
@@ -76,12 +78,19 @@ public class BossTests
 		Assert.Equal(inkUsed, game.pen.inkUsed, 3);
 		Assert.Equal(Pen.PenStates.Suck, game.pen.state);
 		Assert.True(suck.isPlaying);
-		Assert.True(Playing(sounds, sounds.suckingSound));
+		Assert.True(Playing(sounds, sounds.suckingSoundStart));
+		// Out of the game the pen's suck is silent.
+		game.handler.inGame = false;
+		Levels.Frames(1);
+		Assert.False(suck.isPlaying);
+		game.handler.inGame = true;
 		GameObject ink = Clone("Ink To Vacuumer");
 		Assert.Same(monster.gameObject, ((InkToVacuumer)ink.GetComponent(typeof(InkToVacuumer))).monster);
 		Vector3 inkAt = ink.transform.position;
 		Levels.Until(() => { if (ink) inkAt = ink.transform.position; return !ink; }, 90);
 		Assert.True(Vector3.Distance(inkAt, monster.transform.position) < 5);
+		Levels.Until(() => !Playing(sounds, sounds.suckingSoundStart), 90);
+		Assert.True(suck.isPlaying && Playing(sounds, sounds.suckingSound));
 
 		Levels.Until(() => monster.state == TheMonster.States.BURBING, 90);
 		Levels.Frames(1);

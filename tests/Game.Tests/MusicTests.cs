@@ -55,9 +55,11 @@ public class MusicTests
 		Levels.Until(() => metronome.measure == 0);
 		Assert.NotSame(active, Active());
 		Assert.NotSame(playing, Active().clip);
+		Assert.InRange(Active().volume, 0, 0.1f);
 		Levels.Frames(30);
 		Assert.False(active.isPlaying);
 		Assert.True(Active().isPlaying);
+		Assert.Equal(1, Active().volume, 3);
 		Assert.Empty(Engine.errors);
 	}
 
@@ -119,6 +121,7 @@ public class MusicTests
 		{
 			layers = Levels.Add<MusicLooper>("layers", Vector3.zero);
 			layers.transform.parent = GameObject.Find("soundController").transform;
+			layers.pauseMusik = new AudioClip("layerPause", 8);
 			foreach (string layer in new[] { "bas", "melodi", "mid1", "mid2", "tromme" })
 				typeof(MusicLooper).GetField(layer).SetValue(layers, new[] { new AudioClip(layer + "1", 8), new AudioClip(layer + "2", 8) });
 			trigger = Levels.Add<MusicTrigger>("Layer Trigger", Vector3.zero);
@@ -140,6 +143,9 @@ public class MusicTests
 		Input.SetAxis("Horizontal", 1);
 		Levels.Seconds(0.3f);
 		Assert.Equal(1, Sound("mid22").volume);
+
+		Levels.Press("Pause");
+		Assert.True(Sound("layerPause").isPlaying && Sound("layerPause").volume == 0.5f);
 		Assert.Empty(Engine.errors);
 	}
 }

@@ -159,6 +159,9 @@ public class SoundTests
 		{
 			crate = Body<SoundScript>("Crate", Vector3.zero);
 			crate.colissionSound = Clip("thud");
+			crate.dragSound = Clip("drag");
+			crate.transform.position = new Vector3(3, 3, 0);
+			crate.gameObject.AddComponent(typeof(BoxCollider));
 			for (int i = 0; i < 3; i++)
 			{
 				water[i] = Levels.Add<WaterSound>("Water", Vector3.zero);
@@ -188,6 +191,12 @@ public class SoundTests
 		NextEighth(metronome);
 		Levels.Frames(1);
 		Assert.Equal(new[] { "boom", "hard", "scrape", "soft", "thud" }, OneShots());
+
+		// Max pulls the crate along the ground.
+		crate.rigidbody.velocity = new Vector3(10, 0, 0);
+		Input.SetButton("Push/Pull", true);
+		Levels.Frames(2);
+		Assert.True(MusicTests.Sound("drag").isPlaying);
 		Assert.Empty(Engine.errors);
 	}
 
