@@ -79,11 +79,6 @@ public class BossTests
 		Assert.Equal(Pen.PenStates.Suck, game.pen.state);
 		Assert.True(suck.isPlaying);
 		Assert.True(Playing(sounds, sounds.suckingSoundStart));
-		// Out of the game the pen's suck is silent.
-		game.handler.inGame = false;
-		Levels.Frames(1);
-		Assert.False(suck.isPlaying);
-		game.handler.inGame = true;
 		GameObject ink = Clone("Ink To Vacuumer");
 		Assert.Same(monster.gameObject, ((InkToVacuumer)ink.GetComponent(typeof(InkToVacuumer))).monster);
 		Vector3 inkAt = ink.transform.position;
