@@ -65,8 +65,8 @@ public class EndLevelFeedback : MonoBehaviour
 		
 		GameHandler.instance.elf = this;
 		scoreObj =  ((Score)GameHandler.instance.cam.gameObject.GetComponent(typeof(Score)) );
-		maxScore = (int) scoreObj.maxScore;
-		maxSecret = (int) scoreObj.maxSecrets;
+		maxScore = scoreObj.maxScore;
+		maxSecret = scoreObj.maxSecrets;
 		feedbackBox = transform.FindChild("EndLevelFeedback");
 		
 		pickupsScore = (ChangeText) GameObject.Find("PickupsScore").GetComponent(typeof(ChangeText) );
@@ -93,12 +93,12 @@ public class EndLevelFeedback : MonoBehaviour
 	{
 		// Elapsed seconds are rounded, reduced by time spent outside the level, then rounded up,
 		// e.g. 95.6 s minus 10.2 s gives 96 then 85.8, then 86.
-		totalTime = Mathf.Round((float)(Time.realtimeSinceStartup - startTime));
+		totalTime = Mathf.Round(Time.realtimeSinceStartup - startTime);
 		totalTime -= GameHandler.instance.timeNotInLevel;
 		totalTime = Mathf.Ceil(totalTime);
 		score = (int) scoreObj.score;
-		maxScore = (int)scoreObj.maxScore;
-		secrets_Score = (int) scoreObj.secrets;
+		maxScore = scoreObj.maxScore;
+		secrets_Score = scoreObj.secrets;
 
 
 
@@ -467,9 +467,9 @@ public class EndLevelFeedback : MonoBehaviour
 				{
 				
 					tmpScoreCount ++;
-					pickupsScore.text =  tmpScoreCount + "/" + (int)scoreObj.maxScore;
+					pickupsScore.text =  tmpScoreCount + "/" + scoreObj.maxScore;
 				}
-				else if(tmpScoreCount == (int)scoreObj.maxScore)
+				else if(tmpScoreCount == scoreObj.maxScore)
 				{
 					
 					if(!showAchievement)

@@ -75,7 +75,7 @@ public partial class EndscreenButton : MonoBehaviour
 	
 	void OnMouseUp()
 	{
-		if((bool)mouseClick)
+		if(mouseClick)
 		{
 			audio.PlayOneShot(mouseClick);
 		}

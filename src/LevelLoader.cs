@@ -30,10 +30,10 @@ public class LevelLoader : MonoBehaviour
 
 		// The values in loadScreenArray are material slots, so this renderer needs at least 8
 		// shared materials for the default values 1 to 7.
-		Material newMat = ((MeshRenderer)this.mr).sharedMaterials[ LoadHandler.instance.loadScreenArray[ LoadHandler.instance.loadScreenArrayPos ] ];
+		Material newMat = this.mr.sharedMaterials[ LoadHandler.instance.loadScreenArray[ LoadHandler.instance.loadScreenArrayPos ] ];
 
-		((Renderer)this.mr).materials = new Material[1];
-		((Renderer)this.mr).material = newMat;
+		this.mr.materials = new Material[1];
+		this.mr.material = newMat;
 		
 		// fade in
 		Transition.instance.TransIn("ExecLoad", this.gameObject);

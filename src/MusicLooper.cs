@@ -36,7 +36,7 @@ public class MusicLooper : MonoBehaviour {
 	private MaxStates maxState;
 
 	void  Start() {
-		 maxState = (MaxStates)((Max)GameObject.Find("Max").GetComponent(typeof(Max))).state;
+		 maxState = ((Max)GameObject.Find("Max").GetComponent(typeof(Max))).state;
 		 // Player arrays are sized from each clip array, but ResetLoops, SyncUp and
 		 // AdjustClipVolume index all five by bas.Length, so every layer needs at least as many
 		 // entries as bas.

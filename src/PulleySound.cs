@@ -4,7 +4,7 @@ public class PulleySound : MonoBehaviour {
 	private Audio audioScript;
 	private Rigidbody parentRigid;
 	void Start() {
-		parentRigid =(Rigidbody)transform.parent.rigidbody;
+		parentRigid = transform.parent.rigidbody;
 		
 		audioScript = (Audio)GetComponent(typeof(Audio));
 		

@@ -73,7 +73,7 @@ public class SoundScript : MonoBehaviour {
         go.audio.clip = colissionSound;
         go.audio.playOnAwake = false;
 
-        Audio snd = (Audio)go.AddComponent<Audio>();
+        Audio snd = go.AddComponent<Audio>();
         snd.randomPitch = true;
         snd.pitchRandomness = 0.2f;
         snd.looping = false;
@@ -95,7 +95,7 @@ public class SoundScript : MonoBehaviour {
         go.audio.clip = otherColissionSound;
         go.audio.playOnAwake = false;
 
-        Audio snd = (Audio)go.AddComponent<Audio>();
+        Audio snd = go.AddComponent<Audio>();
         snd.randomPitch = true;
         snd.pitchRandomness = 0.2f;
         snd.looping = false;
@@ -148,8 +148,8 @@ public class SoundScript : MonoBehaviour {
 			// The drag sound plays only while the player's grab joint holds this body and it moves
 			// sideways faster than 5.
 			if (Mathf.Abs (gameObject.rigidbody.velocity.x) > 5 && GameHandler.instance.maxScript.grabJoint != null &&
-                ((Joint)GameHandler.instance.maxScript.grabJoint).connectedBody != null &&
-				((Joint)GameHandler.instance.maxScript.grabJoint).connectedBody.gameObject == gameObject) {
+                GameHandler.instance.maxScript.grabJoint.connectedBody != null &&
+				GameHandler.instance.maxScript.grabJoint.connectedBody.gameObject == gameObject) {
 				if(dragSound != null && !aS.isPlaying) {
 					aS.clip = dragSound;
 					aS.loop = true;
