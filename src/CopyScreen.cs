@@ -220,9 +220,8 @@ public class CopyScreen : MonoBehaviour
 		Material mat = gameObject.renderer.material;
 		mat.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 		
-		Material mat2 = gameObject.renderer.material;
 		// fadeNum / steps gives the alpha ramp: with steps = 2 and fadeNum = 0.5 s, alpha is 0.75.
-		mat2.color = Color.Lerp(Color.white, new Color(1f, 1f, 1f, 0f), fadeNum / steps);
+		mat.color = Color.Lerp(Color.white, new Color(1f, 1f, 1f, 0f), fadeNum / steps);
 		// Accumulates real seconds since the last call, so the fade ignores timeScale.
 		fadeNum += Time.realtimeSinceStartup - time;
 		time = Time.realtimeSinceStartup;

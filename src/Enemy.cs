@@ -387,8 +387,7 @@ public class Enemy : MonoBehaviour
 		} else if (col.rigidbody != null && state != States.PROTECTED && col.impactForceSum.magnitude > killMagnitude && 
 			col.contacts [0].point.y > transform.position.y + 1) {
 			
-			Drawing d;
-			d = (Drawing)col.rigidbody.gameObject.GetComponent (typeof(Drawing));
+			Drawing d = (Drawing)col.rigidbody.gameObject.GetComponent (typeof(Drawing));
 			if (d != null)	d.Delete (true);
 
 			state = States.DEAD;

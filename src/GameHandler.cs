@@ -153,8 +153,7 @@ public class GameHandler : MonoBehaviour
 		levelDone = false;
 		
 		// Gravity is set for every level in Start, replacing whatever the project default is.
-		Vector3 newGravity = new Vector3(0, -150, 0);
-		Physics.gravity = newGravity;
+		Physics.gravity = new Vector3(0, -150, 0);
 		
 		if (SettingsHandler.fullMarker == true)
 		{

@@ -32,13 +32,10 @@ public class InkFollowPen : MonoBehaviour {
         void Update () {
             
                 Vector3 pos = pen.penPosition + penEnd.localPosition;
-                Vector3 targetPos = new Vector3 ();
-                
                 // rotDir lies in the range -1 to 1, so both the direction and the number of turns
                 // vary. At 0.5 it makes half a turn.
                 Vector3 circlePos = new Vector3 (circleSize * (1 - curTime / duration) * Mathf.Cos (curTime / duration * 2 * Mathf.PI * rotDir), circleSize * (1 - curTime / duration) * Mathf.Sin (curTime / duration * 2 * Mathf.PI * rotDir), 0);
-                targetPos = pos + circlePos;
-                Vector3 backDiff = transform.position - targetPos;
+                Vector3 targetPos = pos + circlePos;
                 startPos = transform.position;
                 dVector = targetPos - transform.position;
                 

@@ -10,8 +10,7 @@ public class InkParticleScript : MonoBehaviour {
         
         /// <summary>
         /// Only the first instance ever spawns this, since inkPickupMade is global. The spawned
-        /// effects are destroyed in the same frame they are made, which likely warms up the
-        /// prefabs.
+        /// effects are destroyed in the same frame they are made.
         /// </summary>
         void Start () {
                 if (!GameHandler.instance.inkPickupMade) {
@@ -35,10 +34,10 @@ public class InkParticleScript : MonoBehaviour {
         
                 if (other.gameObject == GameHandler.instance.max) {
                         if (particleSystem != null) {
-                                GameObject rain = (GameObject)Instantiate (particleSystem, transform.position, transform.rotation);
+                                Instantiate (particleSystem, transform.position, transform.rotation);
                         }
                         if (dustParticleSystem != null) {
-                                GameObject rain2 = (GameObject)Instantiate (dustParticleSystem, transform.position, transform.rotation);
+                                Instantiate (dustParticleSystem, transform.position, transform.rotation);
                         }
                 }
                 
@@ -48,10 +47,10 @@ public class InkParticleScript : MonoBehaviour {
         
                 if (other.gameObject == GameHandler.instance.max) {
                         if (particleSystem != null) {
-                                GameObject rain = (GameObject)Instantiate (particleSystem, transform.position, transform.rotation);
+                                Instantiate (particleSystem, transform.position, transform.rotation);
                         }
                         if (dustParticleSystem != null) {
-                                GameObject rain2 = (GameObject)Instantiate (dustParticleSystem, transform.position, transform.rotation);
+                                Instantiate (dustParticleSystem, transform.position, transform.rotation);
                         }
                 }
                 

@@ -35,7 +35,6 @@ public class InkToVacuumer : MonoBehaviour {
                         follow = pos + circlePos;
                 }
                 
-                Vector3 backDiff = transform.position - follow;
                 startPos = transform.position;
                 dVector = follow - transform.position;
                 

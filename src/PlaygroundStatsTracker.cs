@@ -66,8 +66,6 @@ public class PlaygroundStatsTracker : MonoBehaviour
 		// frame.
 		if(this.jumping && GameHandler.instance.maxScript.onGround)
 		{
-			Vector3 diff = this.jumpStartPos - GameHandler.instance.max.transform.position;
-			
 			this.jumping = false;
 			
 			if(this.jumpHeight > this.highestJump)

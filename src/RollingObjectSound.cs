@@ -52,7 +52,7 @@ public class RollingObjectSound : MonoBehaviour {
 			Audio audScript = (Audio)player.AddComponent(typeof(Audio));
 			audScript.soundDist = 600;
 			audScript.looping = false;
-			EmitEffectSound effectSound = (EmitEffectSound)player.AddComponent(typeof(EmitEffectSound));
+			player.AddComponent(typeof(EmitEffectSound));
 		}
 	}
 }

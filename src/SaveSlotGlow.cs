@@ -44,8 +44,7 @@ public class SaveSlotGlow : MonoBehaviour {
 			isActive = true;
 			glow.active = true;
 			// A green value above 1 is stored in the colour as is and marks the active slot.
-			Color c = new Color(0,6,0, 1);
-			glow.renderer.material.color = c;
+			glow.renderer.material.color = new Color(0,6,0, 1);
 			profiles.DeActivateGlows(this);
 			profiles.isLocked = true;
 			profiles.menuContent.TurnOffGUI();
@@ -57,8 +56,7 @@ public class SaveSlotGlow : MonoBehaviour {
 	}
 	public void DeActivate() {
 		isActive = false;
-		Color c = new Color(1,1,1);
-		glow.renderer.material.color = c;
+		glow.renderer.material.color = new Color(1,1,1);
 		glow.active = false;
 	}
 }

@@ -49,7 +49,7 @@ public class ScaleTween : MonoBehaviour {
 		
 		curTime = 0;
 		
-		target.localScale = new Vector3(startScale.x,startScale.y,startScale.z);
+		target.localScale = startScale;
 	}
 	
 	public void StopTween() {

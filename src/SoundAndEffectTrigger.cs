@@ -23,7 +23,7 @@ public class SoundAndEffectTrigger : MonoBehaviour {
 					}
 					
 					if (impactObject != null){
-						GameObject impactObj = (GameObject) Instantiate(impactObject, coll.transform.position, Quaternion.identity);
+						Instantiate(impactObject, coll.transform.position, Quaternion.identity);
 					}
 				}
 			}

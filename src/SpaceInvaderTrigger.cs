@@ -15,7 +15,7 @@ public class SpaceInvaderTrigger : MonoBehaviour {
 	}
 	public void OnTriggerEnter(Collider col) {
 		if(col.gameObject.tag == "Drawings") {
-			GameObject tempMyExplosion = (GameObject)Instantiate(explosion,new Vector3(this.transform.position.x,this.transform.position.y,this.transform.position.z),Quaternion.identity);
+			Instantiate(explosion,transform.position,Quaternion.identity);
 			sig.HitObject();
 			Destroy(gameObject);
 			Drawing tempDrawing = (Drawing)Tools.GetComponentInParents(col.collider.gameObject.transform,"Drawing");

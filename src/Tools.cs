@@ -180,9 +180,7 @@ public class Tools : MonoBehaviour
 		
 		string minsStr = ""+mins;
 		if(minsStr.Length == 1) minsStr = "0"+minsStr;
-		string res = ""+hours+Consts.shortForHours[SettingsHandler.GET_LANGUAGE()]+minsStr+Consts.shortForMin[SettingsHandler.GET_LANGUAGE()];
-		
-		return res;
+		return ""+hours+Consts.shortForHours[SettingsHandler.GET_LANGUAGE()]+minsStr+Consts.shortForMin[SettingsHandler.GET_LANGUAGE()];
 	}
 	
 	public static void AddSound(GameObject go, AudioClip clip, bool looping, bool autoplay, float volume, int soundDist)
