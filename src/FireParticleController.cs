@@ -36,12 +36,12 @@ public class FireParticleController : MonoBehaviour {
                 killer.transform.localPosition = new Vector3 (0, fireSize - 5, 0); 
                 // Relies on child order: the first animator and emitter found are the front ones,
                 // the second the back ones. Fewer than two throws.
-                Component [] frontAnimator_backAnimator = GetComponentsInChildren (typeof(ParticleAnimator));
-                frontAnimator = (ParticleAnimator)frontAnimator_backAnimator [0];
-                backAnimator = (ParticleAnimator)frontAnimator_backAnimator [1];
-                Component [] frontEmitter_backEmitter = GetComponentsInChildren (typeof(ParticleEmitter));                
-                frontEmitter = (ParticleEmitter)frontEmitter_backEmitter [0];
-                backEmitter = (ParticleEmitter)frontEmitter_backEmitter [1];
+                Component [] animators = GetComponentsInChildren (typeof(ParticleAnimator));
+                frontAnimator = (ParticleAnimator)animators [0];
+                backAnimator = (ParticleAnimator)animators [1];
+                Component [] emitters = GetComponentsInChildren (typeof(ParticleEmitter));                
+                frontEmitter = (ParticleEmitter)emitters [0];
+                backEmitter = (ParticleEmitter)emitters [1];
                 
                 frontEmitter.minSize = fireSize;
                 frontEmitter.maxSize = fireSize;

@@ -42,7 +42,7 @@ public class InkGoFromPenToCheckPoint : MonoBehaviour {
                 Vector3 backDiff = transform.position - pos;
                 startPos = transform.position;
                 dVector = pos - transform.position;
-                float dist = backDiff.sqrMagnitude;
+                float sqrDist = backDiff.sqrMagnitude;
                 if (curTime < duration) {
                         particleEmitter.emit = true;
                         transform.localPosition = new Vector3 (Tween.easeInRegular (curTime, startPos.x, dVector.x, duration), Tween.easeInRegular (curTime, startPos.y, dVector.y, duration), Tween.easeInRegular (curTime, startPos.z, dVector.z, duration));
@@ -55,7 +55,7 @@ public class InkGoFromPenToCheckPoint : MonoBehaviour {
                 
                 // Emission stops once the object is within sqrt(20), about 4.5 units, of the
                 // target. The distance is measured before this frame's move.
-                if (dist < 20)
+                if (sqrDist < 20)
                         particleEmitter.emit = false;
                 
                 

@@ -23,14 +23,13 @@ public class LoadHandler : MonoBehaviour
 		
 		// Each value is drawn from a copy and removed, so the result holds every original value
 		// exactly once.
-		System.Collections.ArrayList l = new System.Collections.ArrayList(this.loadScreenArray);
+		ArrayList remaining = new ArrayList(this.loadScreenArray);
 		
-		int i;
-		for (i = 0; i < this.loadScreenArray.Length; i++) 
+		for (int i = 0; i < this.loadScreenArray.Length; i++) 
 		{
-			int j = UnityEngine.Random.RandomRange(0, l.Count);
-			this.loadScreenArray[i] = (int)l[j];
-			l.RemoveAt(j);
+			int j = UnityEngine.Random.RandomRange(0, remaining.Count);
+			this.loadScreenArray[i] = (int)remaining[j];
+			remaining.RemoveAt(j);
 		}
 		
 	}

@@ -251,13 +251,12 @@ public class Metronom : MonoBehaviour
                 lastTime = musicLooper.musicPlayers[musicLooper.activePlayer].audio.time;
 
 				// Eighth-beat slot of the clip's play position, in 0 to 7. At 2 seconds per
-				// measure, a time of 3.3 seconds gives 3.3 / 0.25 = 13, and 13 % 8 = 5. This local
-				// hides the measure field.
-				int measure = (int)((musicLooper.musicPlayers[musicLooper.activePlayer].audio.time / (secondsPerMeasure / 8))) % 8;
+				// measure, a time of 3.3 seconds gives 3.3 / 0.25 = 13, and 13 % 8 = 5.
+				int beatSub8 = (int)((musicLooper.musicPlayers[musicLooper.activePlayer].audio.time / (secondsPerMeasure / 8))) % 8;
 
                 // Tick adds only one step even when several slots were skipped, so the counter
                 // catches up one slot per change in play time.
-                if (beatSub8Counter != measure)
+                if (beatSub8Counter != beatSub8)
                     Tick();
 			}
 			else

@@ -43,7 +43,7 @@ public class PenDrawingSound : MonoBehaviour {
 		suckSound.audio.clip  = suck;
 		suckSound.audio.loop  = true;
 		suckSound.audio.playOnAwake = false;
-		suckSound.audio.volume = 0.1f;
+		suckSound.audio.volume = suckVol;
 		
 		pen = (Pen)GetComponent(typeof(Pen));
 		

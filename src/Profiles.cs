@@ -173,9 +173,9 @@ public class Profiles : MonoBehaviour {
 				if (SaveHandler.instance.IsSlotEmpty(i+1) == false) {
 					// Each entry is read as "percent,seconds"; for example "40,3720" gives 40%
 					// with 3720 seconds passed to the time formatter.
-					string [] sa = labels[i].Split(",".ToCharArray());
-					string sa1 = Tools.ConvertSecsToHoursMinuts(int.Parse(sa[1]));
-					slotTexts[i].changeText.text = sa[0] +"% "+ Consts.progress[SettingsHandler.GET_LANGUAGE()] +" - "+ sa1;
+					string [] parts = labels[i].Split(",".ToCharArray());
+					string time = Tools.ConvertSecsToHoursMinuts(int.Parse(parts[1]));
+					slotTexts[i].changeText.text = parts[0] +"% "+ Consts.progress[SettingsHandler.GET_LANGUAGE()] +" - "+ time;
 				} else {
 					slotTexts[i].changeText.text = Consts.empty[SettingsHandler.GET_LANGUAGE()];
 					// Empty slots hide their delete button.

@@ -224,18 +224,18 @@ public class SaveSlot
             {
                 for (int i = 0; i < leveldataArr[_level].secretsArr.Length; i++)
                 {
-                    bool add = false;
+                    bool alreadyPresent = false;
                     // The buffer starts as zeros, so a secret with id 0 counts as already present
                     // and is dropped.
                     for (int j = 0; j < arr.Length; j++)
                     {
                         if (leveldataArr[_level].secretsArr[i] == arr[j])
                         {
-                            add = true;
+                            alreadyPresent = true;
                             break;
                         }
                     }
-                    if (!add)
+                    if (!alreadyPresent)
                     {
                         arr[arrIndex] = leveldataArr[_level].secretsArr[i];
                         arrIndex++;
@@ -245,16 +245,16 @@ public class SaveSlot
 
             for (int i = 0; i < _secrets.Length; i++)
             {
-                bool add = false;
+                bool alreadyPresent = false;
                 for (int j = 0; j < arr.Length; j++)
                 {
                     if (_secrets[i] == arr[j])
                     {
-                        add = true;
+                        alreadyPresent = true;
                         break;
                     }
                 }
-                if (!add)
+                if (!alreadyPresent)
                 {
                     arr[arrIndex] = _secrets[i];
                     arrIndex++;

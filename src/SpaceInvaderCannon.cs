@@ -70,9 +70,9 @@ public class SpaceInvaderCannon : MonoBehaviour {
 			shootObject.transform.position += new Vector3(0,20,0);
 			// Heavier drawings launch slower: mass 100 with shootForce 300 gives |80-300| = 220
 			// upward speed.
-			float fym = Mathf.Abs((shootObject.rigidbody.mass * 0.8f)-shootForce);
+			float launchSpeed = Mathf.Abs((shootObject.rigidbody.mass * 0.8f)-shootForce);
 
-			shootObject.rigidbody.velocity = Vector3.up * fym;
+			shootObject.rigidbody.velocity = Vector3.up * launchSpeed;
 			// The Shoot of a later entry within the fuse finds nothing left to launch.
 			shootObject = null;
 		}

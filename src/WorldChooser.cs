@@ -30,18 +30,18 @@ public class WorldChooser : MonoBehaviour {
                 goBackTweens = new PositionTween[3];
                 // Each tween is stored at the index of the world it targets, so this depends on
                 // the targets being worldArr[0..2] in that order when the scene starts.
-                Component [] tfs = playgame.GetComponents (typeof(PositionTween));
-                PositionTween tf = null;
-                for (int i = 0; i < tfs.Length; i++) {
-                        tf = (PositionTween)tfs [i];
-                        if (tf.target.gameObject == worldArr [0]) {
-                                goBackTweens [0] = tf;
+                Component [] tweens = playgame.GetComponents (typeof(PositionTween));
+                PositionTween tween = null;
+                for (int i = 0; i < tweens.Length; i++) {
+                        tween = (PositionTween)tweens [i];
+                        if (tween.target.gameObject == worldArr [0]) {
+                                goBackTweens [0] = tween;
                         }
-                        if (tf.target.gameObject == worldArr [1]) {
-                                goBackTweens [1] = tf;
+                        if (tween.target.gameObject == worldArr [1]) {
+                                goBackTweens [1] = tween;
                         }
-                        if (tf.target.gameObject == worldArr [2]) {
-                                goBackTweens [2] = tf;
+                        if (tween.target.gameObject == worldArr [2]) {
+                                goBackTweens [2] = tween;
                         }
                 }
         }
@@ -76,7 +76,7 @@ public class WorldChooser : MonoBehaviour {
                         // and ShowPrevExec.
                         degArr[i] = Mathf.Atan2((origPosArr [i].x - pivots [i].x) * 2, origPosArr [i].z - pivots [i].z);
                         
-                        // randomArr is filled here but never read by the code shown.
+                        // randomArr is filled here but never read.
                         randomArr[i] = Random.RandomRange(-0.5f, 0.5f);
                 }
         }
@@ -116,13 +116,13 @@ public class WorldChooser : MonoBehaviour {
         /// </summary>
         public void ShowPrevExec () {
             
-                int a;
+                int world;
                       if (curStep < STEPS) {
-                        a = curActive;
+                        world = curActive;
                         for (int i = 0; i < 3; i++) {
-                                a = curActive + i;
-                                if (a > 2) {
-                                        a -= 3;
+                                world = curActive + i;
+                                if (world > 2) {
+                                        world -= 3;
                                 }
                                 int dir = 1;
                                         
@@ -144,14 +144,14 @@ public class WorldChooser : MonoBehaviour {
                                         float ydist = 2 * (origPosArr[i].y - pivots[0].y);
                                         pos = new Vector3(pivots[0].x + 0.5f * radiusArr[0] * Mathf.Sin(deg), origPosArr[i].y - frac * ydist, pivots[0].z + radiusArr[0] * Mathf.Cos(deg));
                                     
-                                        worldArr[a].transform.localPosition = pos;
+                                        worldArr[world].transform.localPosition = pos;
                                 
                                 } else {
                                         // Indexing with i + 1 is valid because only slots 0 and 1
                                         // reach this branch. Slot 2 uses the orbit.
                                         Vector3 diff = origPosArr[i + 1] - origPosArr[i];
                                         pos = origPosArr[i] + (diff) * frac;
-                                        worldArr[a].transform.localPosition = pos;
+                                        worldArr[world].transform.localPosition = pos;
                                 }
                       
                                                 
@@ -160,13 +160,13 @@ public class WorldChooser : MonoBehaviour {
                                         // Tints are grey levels: front is 1.0, middle 0.6, back
                                         // 0.2. Each world fades from its own slot's level to the
                                         // level of the slot it is moving into.
-                                        worldArr[a].renderer.material.color = new Color(1 - frac * 0.4f, 1 - frac * 0.4f, 1 - frac * 0.4f);;
+                                        worldArr[world].renderer.material.color = new Color(1 - frac * 0.4f, 1 - frac * 0.4f, 1 - frac * 0.4f);
                                 }
                                 if (i == 1) {
-                                        worldArr[a].renderer.material.color = new Color(0.6f - frac * 0.4f, 0.6f - frac * 0.4f, 0.6f - frac * 0.4f);;
+                                        worldArr[world].renderer.material.color = new Color(0.6f - frac * 0.4f, 0.6f - frac * 0.4f, 0.6f - frac * 0.4f);
                                 }
                                 if (i == 2) {
-                                        worldArr[a].renderer.material.color = new Color(0.2f + frac * 0.8f, 0.2f + frac * 0.8f, 0.2f + frac * 0.8f);;
+                                        worldArr[world].renderer.material.color = new Color(0.2f + frac * 0.8f, 0.2f + frac * 0.8f, 0.2f + frac * 0.8f);
                                 }
                                 
                                 
@@ -184,16 +184,16 @@ public class WorldChooser : MonoBehaviour {
                     
                    
                         worldArr[curActive].transform.localPosition = origPosArr[1];
-                        a = curActive + 1;
-                        if (a > 2) {
-                                a -= 3;
+                        world = curActive + 1;
+                        if (world > 2) {
+                                world -= 3;
                         }
-                        worldArr[a].transform.localPosition = origPosArr[2];
-                        a = curActive + 2;
-                        if (a > 2) {
-                                a -= 3;
+                        worldArr[world].transform.localPosition = origPosArr[2];
+                        world = curActive + 2;
+                        if (world > 2) {
+                                world -= 3;
                         }
-                        worldArr[a].transform.localPosition = origPosArr[0];
+                        worldArr[world].transform.localPosition = origPosArr[0];
                  
                         // curActive only changes after the snap, so the modulo slot mapping above
                         // stays consistent for the whole animation.
@@ -227,14 +227,14 @@ public class WorldChooser : MonoBehaviour {
         /// and the other two slide forward one slot.
         /// </summary>
         public void ShowNextExec () {
-                int a;
+                int world;
                 if (curStep < STEPS) {
-                        a = curActive;
+                        world = curActive;
                         for (int i = 0; i < 3; i++) {
                         
-                                a = curActive + i;
-                                if (a > 2) {
-                                        a -= 3;
+                                world = curActive + i;
+                                if (world > 2) {
+                                        world -= 3;
                                 }
                                 int dir = -1;
                                 float frac = (float)curStep / (float)STEPS;
@@ -248,23 +248,23 @@ public class WorldChooser : MonoBehaviour {
                                         float deg = frac * Mathf.PI * dir + degArr[i];
                                         float ydist = 2 * (origPosArr[i].y - pivots[i].y);
                                         pos = new Vector3(pivots[i].x + 0.5f * radiusArr[i] * Mathf.Sin(deg), origPosArr[i].y - frac * ydist, pivots[i].z + radiusArr[i] * Mathf.Cos(deg));
-                                        worldArr[a].transform.localPosition = pos;
+                                        worldArr[world].transform.localPosition = pos;
                                 } else {
                                         // Indexing with i - 1 is valid because slot 0 takes the
                                         // orbit branch, so i is at least 1 here.
                                         Vector3 diff = origPosArr[i - 1] - origPosArr[i];
                                         pos = origPosArr[i] + (diff) * frac;
-                                        worldArr[a].transform.localPosition = pos;
+                                        worldArr[world].transform.localPosition = pos;
                                 }
                                 
                                 if (i == 0) {
-                                        worldArr[a].renderer.material.color = new Color(1 - frac * 0.8f, 1 - frac * 0.8f, 1 - frac * 0.8f);
+                                        worldArr[world].renderer.material.color = new Color(1 - frac * 0.8f, 1 - frac * 0.8f, 1 - frac * 0.8f);
                                 }
                                 if (i == 1) {
-                                        worldArr[a].renderer.material.color = new Color(0.6f + frac * 0.4f, 0.6f + frac * 0.4f, 0.6f + frac * 0.4f);
+                                        worldArr[world].renderer.material.color = new Color(0.6f + frac * 0.4f, 0.6f + frac * 0.4f, 0.6f + frac * 0.4f);
                                 }
                                 if (i == 2) {
-                                        worldArr[a].renderer.material.color = new Color(0.2f + frac * 0.4f, 0.2f + frac * 0.4f, 0.2f + frac * 0.4f);
+                                        worldArr[world].renderer.material.color = new Color(0.2f + frac * 0.4f, 0.2f + frac * 0.4f, 0.2f + frac * 0.4f);
                                 }
                                 
                                 
@@ -279,16 +279,16 @@ public class WorldChooser : MonoBehaviour {
                         // The world that was in front ends at the back slot. The next one becomes
                         // the front.
                         worldArr[curActive].transform.localPosition = origPosArr[2];
-                        a = curActive + 1;
-                        if (a > 2) {
-                                a -= 3;
+                        world = curActive + 1;
+                        if (world > 2) {
+                                world -= 3;
                         }
-                        worldArr[a].transform.localPosition = origPosArr[0];
-                        a = curActive + 2;
-                        if (a > 2) {
-                                a -= 3;
+                        worldArr[world].transform.localPosition = origPosArr[0];
+                        world = curActive + 2;
+                        if (world > 2) {
+                                world -= 3;
                         }
-                        worldArr[a].transform.localPosition = origPosArr[1];
+                        worldArr[world].transform.localPosition = origPosArr[1];
                         
                    
                 
