@@ -95,7 +95,7 @@ public class Pen : MonoBehaviour
     public bool hideFromStart;
     private LineRenderer lineRender;
 
-    private RaycastHit combineRaycastHit;
+    private RaycastHit obstacleHit;
 
     //Layer overrides
     private Vector3 lastForcePosition = Vector3.zero;
@@ -501,7 +501,7 @@ public class Pen : MonoBehaviour
                 if(CheckObstacles() == true) 
                 {                   
                     //Ink tells if we have used the pen to much
-                    float dist = Vector3.Distance(curPos, combineRaycastHit.point);
+                    float dist = Vector3.Distance(curPos, obstacleHit.point);
                     
                     if(!drawButtonDown)
                     {
@@ -539,7 +539,7 @@ public class Pen : MonoBehaviour
                     //Not enough space to draw to real point, fill what free is left, but keep drawing
                     else
                     {                        
-                        float diffAngle = Mathf.Atan2(combineRaycastHit.point.y - curPos.y, combineRaycastHit.point.x - curPos.x);
+                        float diffAngle = Mathf.Atan2(obstacleHit.point.y - curPos.y, obstacleHit.point.x - curPos.x);
                         
                         //New position may not work because of collider with obstacle, ignore this for the moment
                         Vector3 newForcePosition = curPos + new Vector3(left*Mathf.Cos(diffAngle), left*Mathf.Sin(diffAngle));
@@ -620,7 +620,7 @@ public class Pen : MonoBehaviour
     {   
         get
         {
-            return drawState == DrawStates.Drawing? true : false;
+            return drawState == DrawStates.Drawing;
         }
     }            
     
@@ -1275,8 +1275,7 @@ public class Pen : MonoBehaviour
         Destroy(go.GetComponent(typeof(DrawingsSound)));
         Destroy(go.audio);
         Destroy(go.GetComponent(typeof(ColissionParticleScript)));
-        ObjectAttributes tempObjAtt = (ObjectAttributes)go.GetComponent(typeof(ObjectAttributes));
-        Destroy(tempObjAtt);
+        Destroy(go.GetComponent(typeof(ObjectAttributes)));
     }
     
     /// <summary>
@@ -1560,9 +1559,9 @@ public class Pen : MonoBehaviour
             int k = 0;
             for(int i = 0; i< drawingParts.Length; i++)
             {
-                DrawingPart t1_ = (DrawingPart) drawingParts[i];
+                DrawingPart part = (DrawingPart) drawingParts[i];
                 //All the drawing parts are drawingparts save the one we hit meaning that those gameobject != go
-                if(t1_.gameObject == dp.gameObject)
+                if(part.gameObject == dp.gameObject)
                 {
                 dp.MakeColliderPoints();     
                     continue;                 
@@ -1574,14 +1573,14 @@ public class Pen : MonoBehaviour
                 }
             }
             
-            ArrayList c = new ArrayList();
+            ArrayList connections = new ArrayList();
             
             //New connection test
-            c = FindConnections(dp, dps_);
+            connections = FindConnections(dp, dps_);
             
             // If the erased part touched exactly one other part, all the remaining parts are
             // grouped as one new drawing and are not split up.
-            if(c.Count == 1)
+            if(connections.Count == 1)
             {
                 GameObject combineDrawing = new GameObject("DrawingRecombined"+(int)Time.realtimeSinceStartup);
                 
@@ -1629,9 +1628,9 @@ public class Pen : MonoBehaviour
                 // group and go with the destroyed parent.
                 ArrayList combines = new ArrayList();
                 ArrayList usedLines = new ArrayList();
-                for(int i = 0; i < c.Count; i++)
+                for(int i = 0; i < connections.Count; i++)
                 {
-                    DrawingPart firstDp = (DrawingPart) c[i];
+                    DrawingPart firstDp = (DrawingPart) connections[i];
                     ArrayList combine = new ArrayList();
                     ArrayList toDoChecks = new ArrayList();
                     
@@ -1817,11 +1816,11 @@ public class Pen : MonoBehaviour
             {
                 
                 go.AddComponent (typeof(Rigidbody));
-                Drawing drawingPart = (Drawing)go.GetComponent (typeof(Drawing));
+                Drawing drawing = (Drawing)go.GetComponent (typeof(Drawing));
                 
                 
                 //Same mass code, make the drawing more light when deleted                 
-                float combinedMass = drawingPart.inkAmount * drawingAttributes.densityScaleFactor * 6;
+                float combinedMass = drawing.inkAmount * drawingAttributes.densityScaleFactor * 6;
                 
                 // A group lighter than 1 is removed instead of being kept as a tiny physical
                 // object.
@@ -1895,19 +1894,19 @@ public class Pen : MonoBehaviour
     /// <returns>Returns true if there is any object which is not triggers in the path of the pen</returns>
     private bool CheckObstacles()
     {
-        if(Physics.Linecast(lastPenPosition, penPosition, out combineRaycastHit, layerObstacles))
+        if(Physics.Linecast(lastPenPosition, penPosition, out obstacleHit, layerObstacles))
         {
             return true;
         }
         
         //Check for collision with given raycast hit - may hit obstacle by this statement
-        if(((Physics.CheckSphere(penPosition, 1f, layerObstacles))))
+        if(Physics.CheckSphere(penPosition, 1f, layerObstacles))
         {
             
             // The sphere check has no hit surface, so the pen position itself stands in as the hit
             // point that the obstacle branch in Update measures distance to.
-            combineRaycastHit = new RaycastHit();
-            combineRaycastHit.point = penPosition;
+            obstacleHit = new RaycastHit();
+            obstacleHit.point = penPosition;
             return true;
         }
         
