@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class EndscreenButton : MonoBehaviour 
+public class EndscreenButton : MonoBehaviour 
 {
 	/// <summary>
 	/// Base scale; Activate enlarges to 1.2x of it and DeActivate restores it.

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class EvilGoboAnimation : MonoBehaviour
+public class EvilGoboAnimation : MonoBehaviour
 {
 
 	/// <summary>

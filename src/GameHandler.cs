@@ -122,12 +122,12 @@ public class GameHandler : MonoBehaviour
 			
 			
 				LoadScreen loadScreen = (LoadScreen) GameObject.FindObjectOfType(typeof(LoadScreen));
-				GameObject grp = loadScreen.gameObject;
+				GameObject loadScreenObject = loadScreen.gameObject;
 				
-				Transition.instance.dummyLoader.renderer.material = grp.renderer.material;
+				Transition.instance.dummyLoader.renderer.material = loadScreenObject.renderer.material;
 				Transition.instance.dummyLoader.renderer.enabled = true;
 			
-				grp.active = false;
+				loadScreenObject.active = false;
 			
 			} else {
 			
